@@ -1,0 +1,14 @@
+using System;
+
+namespace BrabeTia.Model
+{
+    /// <summary>
+    /// Menu entry; TargetType is the page type to open.
+    /// </summary>
+    public class MasterPageItem
+    {
+        public string Title { get; set; }
+        public string Icon { get; set; }
+        public Type TargetType { get; set; }
+    }
+}

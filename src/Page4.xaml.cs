@@ -1,0 +1,21 @@
+using Xamarin.Forms;
+using Xamarin.Essentials;
+using Newtonsoft.Json;
+using Plugin.Connectivity;
+using XF.Material.Forms.UI.Dialogs;
+using XF.Material.Forms.UI.Dialogs.Configurations;
+using BrabeTia.Model;
+using Xamarin.Forms.Xaml;
+
+namespace BrabeTia
+{
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
+    public partial class Page4 : ContentPage
+    {
+        public Page4()
+        {
+            // Named controls such as NID and OtherPhone stay null until this call builds the page.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,615 @@
+using System;
+
+using Xamarin.Forms;
+
+using Xamarin.Forms.Xaml;
+using BrabeTia.View.Master;
+using BrabeTia.Model;
+using Plugin.Connectivity;
+
+namespace BrabeTia.View.ZenriliaMa3ak {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class ZenriliaMa3akCreate : ContentPage {
+		public ZenriliaMa3akCreate () {
+			InitializeComponent ();
+		}
+
+        /// <summary>
+        /// The only radio handler that reacts to both states. Picking Tadawl or Miza unchecks
+        /// RadioLocal, and this else branch hides the card section from that event as well.
+        /// </summary>
+        void RadioLocal_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            if (RadioLocal.IsChecked == true)
+            {
+                HasCard.IsVisible = true;
+                cardNoLabel.IsVisible = true;
+                cardNoPhone.IsVisible = true;
+            }
+            else
+            {
+                HasCard.IsVisible = false;
+                cardNoLabel.IsVisible = false;
+                cardNoPhone.IsVisible = false;
+            }
+        }
+        /// <summary>
+        /// Acts only on becoming checked. Losing the check means RadioLocal or Miza took it, and
+        /// their handlers set the card section themselves.
+        /// </summary>
+        void RadioTadawl_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            if (RadioTadawl.IsChecked == true)
+            {
+                HasCard.IsVisible = false;
+                cardNoLabel.IsVisible = false;
+                cardNoPhone.IsVisible = false;
+            }
+        }
+
+        void RadioMiza_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            if (RadioMiza.IsChecked == true)
+            {
+                HasCard.IsVisible = false;
+                cardNoLabel.IsVisible = false;
+                cardNoPhone.IsVisible = false;
+            }
+        }
+
+        /// <summary>
+        /// Checks the common fields, then the charging method, then (local card only) whether a
+        /// card is held, then connectivity. Exactly one alert is shown and the method returns after
+        /// it. Empty or null text in any required field falls through to the "fill in all data"
+        /// alert at the end.
+        /// </summary>
+        async void Button_Clicked(object sender, EventArgs e)
+        {
+            if(!string.IsNullOrEmpty(Employer.Text) && !string.IsNullOrEmpty(Phone.Text) 
+                && !string.IsNullOrEmpty(City.Text) && !string.IsNullOrEmpty(Region.Text) 
+                && !string.IsNullOrEmpty(NearestPoint.Text) && !string.IsNullOrEmpty(FirstGuarantyName.Text)  
+                && !string.IsNullOrEmpty(FirstGuarantyAccountNumber.Text)  && !string.IsNullOrEmpty(Amount.Text))
+            {
+                // The payload's cardtype is "1" for the local card, "2" for Tadawl and "3" for
+                // Miza. Only cardtype "1" carries hascard, "1" with a card number and "2" without.
+                if (RadioLocal.IsChecked == true)
+                {
+                    if (YasCard.IsChecked == true)
+                    {
+                        // The card number is required only when the local card is chosen and "yes"
+                        // is selected; it is sent as cardmobile.
+                        if (!string.IsNullOrEmpty(cardNoPhone.Text))
+                        {
+                            // The registered user's mobile from settings identifies the requester;
+                            // the phone typed on this form is sent separately as telephone.
+                            var reg = BrabeTia.Helpers.Settings.NewUserModelSetting;
+
+                            if (CrossConnectivity.Current.IsConnected)
+                            {
+                                var request = await WebService.PostMethod(new
+                                {
+                                    mobile = reg.Mobile,
+                                    employer = Employer.Text,
+                                    telephone = Phone.Text,
+                                    city = City.Text,
+                                    area = Region.Text,
+                                    fixedpoint = NearestPoint.Text,
+                                    name = FirstGuarantyName.Text,
+                                    accountNumber = FirstGuarantyAccountNumber.Text,
+                                    cardtype = "1",
+                                    hascard = "1",
+                                    cardmobile = cardNoPhone.Text,
+                                    amount = Amount.Text,
+
+
+                                });
+
+                                // The form is cleared as soon as the call returns, before the
+                                // status is read, so the user's input is gone on success, refusal
+                                // and a null reply alike.
+                                Refresh();
+
+                                // A null reply is treated as a transport or server error. A
+                                // non-null reply counts as success only when status is the exact
+                                // string "true".
+                                if (request != null)
+                                {
+                                    if (request.status == "true")
+                                    {
+                                        await DisplayAlert(" مواعمالك الوهمية   ", " تمت اضافة العملية بنجاح، شكرا لك  ", " موافق ");
+                                        // The next page opens modally only after a successful
+                                        // submission; on failure the user stays on the now-cleared
+                                        // form.
+                                        await Navigation.PushModalAsync(new FullSitting());
+                                    }
+                                    else
+                                        await DisplayAlert(" مواعمالك الوهمية   ", " لم يتم اضافة العملية بنجاح  ", " موافق ");
+                                    return;
+                                }
+                                await DisplayAlert(" مواعمالك الوهمية   ", " حدث خطا اثناء اضافة العملية، الرجاء المحاولة لاحقا  ", " موافق ");
+                                return;
+                            }
+                            await DisplayAlert(" مواعمالك الوهمية   ", " برجاء التحقق من الاتصال  ", " موافق ");
+                            return;
+                        }
+                        await DisplayAlert(" مواعمالك الوهمية   ", " برجاء إدخال رقم البطاقة  ", " موافق ");
+                        return;
+                    }
+                    //-----------NO CARD---------
+                    else
+                    {
+                        // Card-less local path: same payload as above but with hascard "2" and no
+                        // cardmobile field.
+                        var reg = BrabeTia.Helpers.Settings.NewUserModelSetting;
+
+                        if (CrossConnectivity.Current.IsConnected)
+                        {
+                            var request = await WebService.PostMethod(new
+                            {
+                                mobile = reg.Mobile,
+                                employer = Employer.Text,
+                                telephone = Phone.Text,
+                                city = City.Text,
+                                area = Region.Text,
+                                fixedpoint = NearestPoint.Text,
+                                name = FirstGuarantyName.Text,
+                                accountNumber = FirstGuarantyAccountNumber.Text,
+                                cardtype = "1",
+                                hascard = "2",
+                                amount = Amount.Text,
+
+
+                            });
+
+                            Refresh();
+
+                            if (request != null)
+                            {
+                                if (request.status == "true")
+                                {
+                                    await DisplayAlert(" مواعمالك الوهمية   ", " تمت اضافة العملية بنجاح، شكرا لك  ", " موافق ");
+                                    await Navigation.PushModalAsync(new FullSitting());
+                                }
+                                else
+                                    await DisplayAlert(" مواعمالك الوهمية   ", " لم يتم اضافة العملية بنجاح  ", " موافق ");
+                                return;
+                            }
+                            await DisplayAlert(" مواعمالك الوهمية   ", " حدث خطا اثناء اضافة العملية، الرجاء المحاولة لاحقا  ", " موافق ");
+                            return;
+                        }
+                        await DisplayAlert(" مواعمالك الوهمية   ", " برجاء التحقق من الاتصال  ", " موافق ");
+                        return;
+                    }
+                }
+                //----------TADAWUL----------             
+                else if (RadioTadawl.IsChecked == true)
+                {
+                    var reg = BrabeTia.Helpers.Settings.NewUserModelSetting;
+
+                    if (CrossConnectivity.Current.IsConnected)
+                    {
+                        var request = await WebService.PostMethod(new
+                        {
+                            mobile = reg.Mobile,
+                            employer = Employer.Text,
+                            telephone = Phone.Text,
+                            city = City.Text,
+                            area = Region.Text,
+                            fixedpoint = NearestPoint.Text,
+                            name = FirstGuarantyName.Text,
+                            accountNumber = FirstGuarantyAccountNumber.Text,
+                            cardtype = "2",
+                            amount = Amount.Text,
+
+
+                        });
+
+                        Refresh();
+
+                        if (request != null)
+                        {
+                            if (request.status == "true")
+                            {
+                                await DisplayAlert(" مواعمالك الوهمية   ", " تمت اضافة العملية بنجاح، شكرا لك  ", " موافق ");
+                                await Navigation.PushModalAsync(new FullSitting());
+                            }
+                            else
+                                await DisplayAlert(" مواعمالك الوهمية   ", " لم يتم اضافة العملية بنجاح  ", " موافق ");
+                            return;
+                        }
+                        await DisplayAlert(" مواعمالك الوهمية   ", " حدث خطا اثناء اضافة العملية، الرجاء المحاولة لاحقا  ", " موافق ");
+                        return;
+                    }
+                    await DisplayAlert(" مواعمالك الوهمية   ", " برجاء التحقق من الاتصال  ", " موافق ");
+                    return;
+                } //end TADAWUL
+                //----------MIZA----------             
+                else
+                {
+                    var reg = BrabeTia.Helpers.Settings.NewUserModelSetting;
+
+                    if (CrossConnectivity.Current.IsConnected)
+                    {
+                        var request = await WebService.PostMethod(new
+                        {
+                            mobile = reg.Mobile,
+                            employer = Employer.Text,
+                            telephone = Phone.Text,
+                            city = City.Text,
+                            area = Region.Text,
+                            fixedpoint = NearestPoint.Text,
+                            name = FirstGuarantyName.Text,
+                            accountNumber = FirstGuarantyAccountNumber.Text,
+                            cardtype = "3",
+                            amount = Amount.Text,
+
+
+                        });
+
+                        Refresh();
+
+                        if (request != null)
+                        {
+                            if (request.status == "true")
+                            {
+                                await DisplayAlert(" مواعمالك الوهمية   ", " تمت اضافة العملية بنجاح، شكرا لك  ", " موافق ");
+                                await Navigation.PushModalAsync(new FullSitting());
+                            }
+                            else
+                                await DisplayAlert(" مواعمالك الوهمية   ", " لم يتم اضافة العملية بنجاح  ", " موافق ");
+                            return;
+                        }
+                        await DisplayAlert(" مواعمالك الوهمية   ", " حدث خطا اثناء اضافة العملية، الرجاء المحاولة لاحقا  ", " موافق ");
+                        return;
+                    }
+                    await DisplayAlert(" مواعمالك الوهمية   ", " برجاء التحقق من الاتصال  ", " موافق ");
+                    return;
+                }//end MIZA
+            }
+            // Reached only when a required common field is empty; each inner branch returns before
+            // getting here.
+            await DisplayAlert(" مواعمالك الوهمية   ", " برجاء التاكد من ادخال كافة البيانات  ", " موافق ");
+        }
+
+
+        #region Refresh
+        void Refresh()
+        {
+            Employer.Text = "";
+            Phone.Text = "";
+            City.Text = "";
+            Region.Text = "";
+            NearestPoint.Text = "";
+            FirstGuarantyName.Text = "";
+            FirstGuarantyAccountNumber.Text = "";
+            // Setting RadioLocal here can raise RadioLocal_CheckedChanged, which shows the card
+            // section, so the three hide lines must stay after it or the card fields reappear on
+            // the cleared form.
+            RadioLocal.IsChecked = true;
+            HasCard.IsVisible = false;
+            cardNoLabel.IsVisible = false;
+            cardNoPhone.IsVisible = false;
+            Amount.Text = "";
+        }
+        #endregion
+
+        #region Layout
+        /// <summary>
+        /// Builds the whole page in code. Every named control is created first because the handlers
+        /// and Refresh read these fields. RadioLocal is checked before its CheckedChanged handler
+        /// is attached, so the handler does not run at start-up; the card section starts visible
+        /// only because IsVisible defaults to true.
+        /// </summary>
+        void InitializeComponent()
+        {
+            Employer = new StandardEntry();
+            Phone = new StandardEntry();
+            City = new StandardEntry();
+            Region = new StandardEntry();
+            NearestPoint = new StandardEntry();
+            FirstGuarantyName = new StandardEntry();
+            FirstGuarantyAccountNumber = new StandardEntry();
+            RadioLocal = new RadioButton();
+            RadioTadawl = new RadioButton();
+            RadioMiza = new RadioButton();
+            HasCard = new StackLayout();
+            YasCard = new RadioButton();
+            NoCard = new RadioButton();
+            cardNoLabel = new Label();
+            cardNoPhone = new StandardEntry();
+            Amount = new StandardEntry();
+
+            FlowDirection = FlowDirection.RightToLeft;
+            BackgroundColor = Color.White;
+
+            //----------HEADER----------
+            var cardsView = new ContentView
+            {
+                ControlTemplate = (ControlTemplate)Application.Current.Resources["CardsTemplate"]
+            };
+            var cardsHolder = new StackLayout();
+            cardsHolder.Children.Add(cardsView);
+
+            var titleBar = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                Padding = new Thickness(8, 0, 8, 0),
+                Margin = new Thickness(20, 0, 20, 0),
+                BackgroundColor = Color.FromRgb(38, 123, 203),
+                HeightRequest = PlatformValue(60, 50)
+            };
+            titleBar.Children.Add(new Image
+            {
+                Margin = new Thickness(20, 5, 10, 5),
+                Source = "zenriliaMa3akMNew.png",
+                VerticalOptions = LayoutOptions.Center
+            });
+
+            var header = new StackLayout
+            {
+                BackgroundColor = Color.White,
+                Padding = new Thickness(0)
+            };
+            header.Children.Add(cardsHolder);
+            header.Children.Add(new AcounntSitting());
+            header.Children.Add(titleBar);
+
+            var headerFlex = new FlexLayout
+            {
+                Direction = FlexDirection.Row,
+                JustifyContent = FlexJustify.Center,
+                AlignItems = FlexAlignItems.Center,
+                Wrap = FlexWrap.Wrap,
+                AlignContent = FlexAlignContent.SpaceAround
+            };
+            headerFlex.Children.Add(header);
+
+            //----------NOTES----------
+            var notes = new StackLayout
+            {
+                HorizontalOptions = LayoutOptions.StartAndExpand,
+                Padding = new Thickness(3)
+            };
+            notes.Children.Add(CreateNote("إحضار شهادة مرتب من جهة العمل لطالب التمويل و الكفيل بحيت لا تتجاوز صلاحيتها شهراً. "));
+            notes.Children.Add(CreateNote("تعهد من جهة العمل بعدم نقل الحساب لطالب التمويل و الكفيل الا بعد الرجوع للمصرف. "));
+            notes.Children.Add(CreateNote("إحضار صورة من الرقم الوطني - صورة من جواز السفر ساري المفعول. "));
+            notes.Children.Add(CreateNote("إحضار كمبيالة بقيمة التمويل. "));
+
+            var notesFrame = new Frame
+            {
+                Padding = new Thickness(5),
+                HasShadow = false,
+                HorizontalOptions = LayoutOptions.StartAndExpand,
+                BorderColor = Color.FromRgb(33, 134, 217),
+                BackgroundColor = Color.White,
+                CornerRadius = 15,
+                Content = notes
+            };
+
+            //----------FORM----------
+            var form = new Grid
+            {
+                ColumnSpacing = 5,
+                RowSpacing = 5
+            };
+            form.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            form.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(PlatformValue(90, 80)) });
+            form.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(PlatformValue(235, 190)) });
+
+            AddField(form, 0, new Label(), "جهة العمل", Employer);
+
+            Phone.MaxLength = 10;
+            Phone.Keyboard = Keyboard.Numeric;
+            AddField(form, 1, new Label(), "رقم الهاتف", Phone);
+
+            AddField(form, 2, new Label(), "المدينة", City);
+            AddField(form, 3, new Label(), "المنطقة", Region);
+            AddField(form, 4, new Label(), "أقرب نقطة دالة", NearestPoint);
+            AddField(form, 5, new Label(), "اسم الضامن", FirstGuarantyName);
+
+            FirstGuarantyAccountNumber.Keyboard = Keyboard.Numeric;
+            AddField(form, 6, new Label(), "رقم حساب الضامن", FirstGuarantyAccountNumber);
+
+            form.Children.Add(CreateHeading("إختر الطريقة التي من خلالها سوف يتم شحن القيمة المالية", 7));
+
+            var cardTypes = new StackLayout { Orientation = StackOrientation.Horizontal };
+            Grid.SetRow(cardTypes, 8);
+            Grid.SetColumn(cardTypes, 0);
+            Grid.SetColumnSpan(cardTypes, 2);
+
+            RadioLocal.GroupName = "123";
+            RadioLocal.IsChecked = true;
+            RadioLocal.Content = "البطاقة المحلية";
+            RadioLocal.FontSize = 10;
+            RadioLocal.CheckedChanged += RadioLocal_CheckedChanged;
+            cardTypes.Children.Add(RadioLocal);
+
+            RadioTadawl.GroupName = "123";
+            RadioTadawl.Content = "بطاقة تداول";
+            RadioTadawl.FontSize = 10;
+            RadioTadawl.CheckedChanged += RadioTadawl_CheckedChanged;
+            cardTypes.Children.Add(RadioTadawl);
+
+            RadioMiza.GroupName = "123";
+            RadioMiza.Content = "محفظة ميزا";
+            RadioMiza.FontSize = 10;
+            RadioMiza.CheckedChanged += RadioMiza_CheckedChanged;
+            cardTypes.Children.Add(RadioMiza);
+
+            form.Children.Add(cardTypes);
+
+            form.Children.Add(CreateHeading("هل لديك بطاقة", 9));
+
+            HasCard.Orientation = StackOrientation.Horizontal;
+            Grid.SetRow(HasCard, 10);
+            Grid.SetColumn(HasCard, 0);
+            Grid.SetColumnSpan(HasCard, 2);
+
+            YasCard.IsChecked = true;
+            YasCard.Content = "نعم";
+            YasCard.FontSize = 12;
+            HasCard.Children.Add(YasCard);
+
+            NoCard.Content = "لا";
+            NoCard.FontSize = 12;
+            HasCard.Children.Add(NoCard);
+
+            form.Children.Add(HasCard);
+
+            cardNoPhone.MaxLength = 10;
+            cardNoPhone.Keyboard = Keyboard.Numeric;
+            AddField(form, 11, cardNoLabel, "رقم البطاقة", cardNoPhone);
+
+            Amount.MaxLength = 4;
+            Amount.Keyboard = Keyboard.Numeric;
+            AddField(form, 12, new Label(), "القيمــــة", Amount);
+
+            var separator = new BoxView
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                HeightRequest = 1,
+                Color = Color.Black
+            };
+
+            var sendButton = new Button
+            {
+                BackgroundColor = Color.FromRgb(8, 152, 238),
+                HorizontalOptions = LayoutOptions.End,
+                Text = "ارسال الطلب",
+                Padding = new Thickness(0),
+                Margin = new Thickness(0),
+                HeightRequest = 35,
+                WidthRequest = 100,
+                CornerRadius = 10,
+                FontSize = 14,
+                TextColor = Color.White,
+                VerticalOptions = LayoutOptions.Center
+            };
+            sendButton.Clicked += Button_Clicked;
+
+            var content = new StackLayout { Padding = new Thickness(0) };
+            content.Children.Add(notesFrame);
+            content.Children.Add(form);
+            content.Children.Add(separator);
+            content.Children.Add(sendButton);
+
+            var body = new StackLayout
+            {
+                Padding = new Thickness(0),
+                Margin = new Thickness(20, 0, 20, 0)
+            };
+            body.Children.Add(new ScrollView { Content = content });
+
+            //----------FOOTER----------
+            var footerView = new ContentView
+            {
+                ControlTemplate = (ControlTemplate)Application.Current.Resources["footerTemplate"]
+            };
+            var footer = new StackLayout { VerticalOptions = LayoutOptions.EndAndExpand };
+            footer.Children.Add(footerView);
+
+            var footerFlex = new FlexLayout
+            {
+                Direction = FlexDirection.Row,
+                JustifyContent = FlexJustify.SpaceAround,
+                AlignItems = FlexAlignItems.Start,
+                VerticalOptions = LayoutOptions.EndAndExpand,
+                Wrap = FlexWrap.Wrap
+            };
+            footerFlex.Children.Add(footer);
+
+            var root = new StackLayout { Padding = new Thickness(0) };
+            root.Children.Add(headerFlex);
+            root.Children.Add(body);
+            root.Children.Add(footerFlex);
+
+            Content = root;
+        }
+
+        /// <summary>
+        /// Returns the Android or iOS size for the running platform. Any other platform gets 0, so
+        /// a row height, column width or header height built from it would collapse.
+        /// </summary>
+        static double PlatformValue(double android, double ios)
+        {
+            if (Device.RuntimePlatform == Device.Android)
+                return android;
+            if (Device.RuntimePlatform == Device.iOS)
+                return ios;
+            // Zero, not an exception, for unrecognised platforms.
+            return 0;
+        }
+
+        static Label CreateNote(string text)
+        {
+            return new Label
+            {
+                HorizontalTextAlignment = TextAlignment.Start,
+                FontSize = 12,
+                TextColor = Color.Black,
+                Text = text
+            };
+        }
+
+        /// <summary>
+        /// Builds a bold label that spans both form columns of the given row, used for the section
+        /// headings between fields.
+        /// </summary>
+        static Label CreateHeading(string text, int row)
+        {
+            var label = new Label
+            {
+                Padding = new Thickness(0, 5, 0, 0),
+                Text = text,
+                FontSize = 12,
+                TextColor = Color.Black,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.StartAndExpand,
+                HorizontalTextAlignment = TextAlignment.Center,
+                FontAttributes = FontAttributes.Bold
+            };
+            // The row must be set before the label is added to the grid, because the caller adds
+            // the returned label directly.
+            Grid.SetRow(label, row);
+            Grid.SetColumn(label, 0);
+            Grid.SetColumnSpan(label, 2);
+            return label;
+        }
+
+        /// <summary>
+        /// Puts the caption in column 0 and the entry in column 1 of the given row. The caller
+        /// passes its own Label when it needs to reach it later, as with cardNoLabel, whose
+        /// visibility the radio handlers toggle.
+        /// </summary>
+        static void AddField(Grid grid, int row, Label label, string text, StandardEntry entry)
+        {
+            label.Text = text;
+            label.FontSize = 10;
+            label.TextColor = Color.Black;
+            label.VerticalOptions = LayoutOptions.CenterAndExpand;
+            label.HorizontalOptions = LayoutOptions.StartAndExpand;
+            label.HorizontalTextAlignment = TextAlignment.Center;
+            Grid.SetRow(label, row);
+            Grid.SetColumn(label, 0);
+            grid.Children.Add(label);
+
+            entry.BackgroundColor = Color.White;
+            entry.HorizontalTextAlignment = TextAlignment.Center;
+            entry.FontSize = 12;
+            // These border settings go through SetValue on StandardEntry's bindable properties
+            // rather than through CLR setters, so they follow that control's own property
+            // definitions.
+            entry.SetValue(StandardEntry.BorderColorProperty, Color.FromRgb(38, 123, 203));
+            // Border thickness 1 and corner radius 13 match the blue used for the title bar, so
+            // all entries share one style.
+            entry.SetValue(StandardEntry.BorderThicknessProperty, 1);
+            entry.SetValue(StandardEntry.CornerRadiusProperty, 13);
+            Grid.SetRow(entry, row);
+            Grid.SetColumn(entry, 1);
+            grid.Children.Add(entry);
+        }
+        #endregion
+
+    }
+
+}
