@@ -4,12 +4,10 @@ using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using Rg.Plugins.Popup.Extensions;
-using BrabeTia.Services;
 using BrabeTia.View.Master;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XF.Material.Forms.Resources;
 
 namespace BrabeTia
 {

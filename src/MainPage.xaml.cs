@@ -1,4 +1,3 @@
-using BrabeTia.Controllers;
 using BrabeTia.Model;
 using System.ComponentModel;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using BrabeTia.Helpers;
 using BrabeTia.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,8 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
-using XF.Material.Forms.UI.Dialogs;
-using XF.Material.Forms.UI.Dialogs.Configurations;
 using BrabeTia.Model;
 using Xamarin.Forms.Xaml;
 

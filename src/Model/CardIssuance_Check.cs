@@ -1,11 +1,8 @@
 using Acr.UserDialogs;
 using Newtonsoft.Json;
-using Plugin.Connectivity.Abstractions;
 using System;
-using BrabeTia.Resx;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static BrabeTia.Database;
 
 namespace BrabeTia.Model
 {

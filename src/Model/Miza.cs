@@ -7,7 +7,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
-using BrabeTia.View.Card_Issuance;
 using BrabeTia.View.Miza;
 using BrabeTia.View.User;
 

@@ -7,8 +7,6 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using BrabeTia.View;
-using BrabeTia.Multi_language;
-using BrabeTia.ViewModel;
 using Xamarin.Forms;
 using BrabeTia.View.User;
 using Xamarin.Essentials;
@@ -48,6 +46,53 @@ namespace BrabeTia.Model
                 }
             }
             catch (Exception) { Login.error = "error"; }
+        }
+    }
+
+    public class MoneyGram_Check
+    {
+        public int MoneyGramID { get; set; }
+        public int? CustomerID { get; set; }
+        public int? ReplyStatus { get; set; }
+        public DateTime? RequestDate { get; set; }
+    }
+
+    public class MoneyGram_FormInsert
+    {
+        public int CustomerID { get; set; }
+        public int? BranchID { get; set; }
+        public string SenderPhone { get; set; }
+        public string SenderName { get; set; }
+        public string SenderDOB { get; set; }
+        public string SenderEnglishName { get; set; }
+        public string SenderCountryName { get; set; }
+        public string POB { get; set; }
+        public DateTime? DOB { get; set; }
+        public string Job { get; set; }
+        public string sourceOfMoney { get; set; }
+        public string ReceiverName { get; set; }
+        public string ReceiverPhone { get; set; }
+        public bool IdentityKind { get; set; }
+        public string IdentityNumber { get; set; }
+        public string PurposOfFunds { get; set; }
+        public string CountryName { get; set; }
+        public string CityName { get; set; }
+        public string StreetName { get; set; }
+        public int Amount { get; set; }
+        public int? ByBranch { get; set; }
+    }
+
+    /// <summary>
+    /// A branch of the bank; the picker shows it by its name.
+    /// </summary>
+    public class BranchSelect
+    {
+        public int id { get; set; }
+        public string name { get; set; }
+
+        public override string ToString()
+        {
+            return name;
         }
     }
 }

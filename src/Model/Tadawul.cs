@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
-using BrabeTia.View.Simah;
 using Newtonsoft.Json.Linq;
 using BrabeTia.View.User;
 using BrabeTia.View.Tadawul;

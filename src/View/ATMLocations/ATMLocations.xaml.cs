@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Xaml;
 using XF.Material.Forms.UI;
-using XF.Material.Forms.UI.Dialogs;
 
 namespace BrabeTia.View.ATMLocations
 {

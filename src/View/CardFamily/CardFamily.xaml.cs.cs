@@ -3,17 +3,10 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using BrabeTia.View.CardActivation;
 using BrabeTia.Model;
 using Acr.UserDialogs;
-using BrabeTia.View.Local;
-using BrabeTia.View.RechargeToCharText;
-using BrabeTia.View.DashBord;
 using Plugin.Connectivity;
-using BrabeTia.View.Payment;
-using BrabeTia.View.ListCradMiniCitizen;
 using BrabeTia.View.User;
-using BrabeTia.Mangers;
 
 namespace BrabeTia.View.CardFamily
 {
@@ -343,7 +336,7 @@ namespace BrabeTia.View.CardFamily
 
                 // Its result comes back through Login.error. "-4" means the customer has no
                 // earlier card, so there is nothing to replace.
-                await BrabeTia.Model.Replacement.RechargeVisaCheck(Login.CustomerID, 3);
+                await CardVisaFamilyTravel.RechargeCardVisaCheck(Login.CustomerID, 3);
                 if (Login.error == "-4")
                 {
                     if (_istapped)

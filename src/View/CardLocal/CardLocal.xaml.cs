@@ -194,7 +194,7 @@ namespace BrabeTia.View.CardLocal
                 catch { }
             }
         }
-        private Request.Request Request = new Request.Request(2);
+        private View.Request.Request Request = new View.Request.Request(2);
 
         private async void Request_Tapped(object sender, EventArgs e)
         {

@@ -12,10 +12,7 @@ namespace BrabeTia.View.Replacement
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using XF.Material.Forms.UI;
-    using XF.Material.Forms.UI.Dialogs;
-    using XF.Material.Forms.UI.Dialogs.Configurations;
     using JsonConvert = Newtonsoft.Json.JsonConvert;
-    using Plugin.Connectivity.Abstractions;
     using Plugin.Connectivity;
     using Acr.UserDialogs;
 

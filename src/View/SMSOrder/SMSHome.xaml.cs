@@ -7,7 +7,6 @@ using BrabeTia.View.Master;
 using Plugin.Connectivity;
 using System.Net.Http.Headers;
 using Acr.UserDialogs;
-using BrabeTia.View.authentication;
 
 namespace BrabeTia.View.SMSOrder
 {

@@ -116,7 +116,7 @@ namespace BrabeTia.View.Tadawul
                     
                     var rechargeinfo = new Tadawul_Recharge()
                     {
-                        TadawulIssuanceID = BrabeTia.Model.Tadawul.TadawulIssuanceID,
+                        TadawulIssuanceID = BrabeTia.View.Tadawul.Tadawul.TadawulIssuanceID,
                         CustomerID = Login.CustomerID,
                         BranchID = Login.BranchID,
                         PAN_No = PAN_No.Text,

@@ -20,7 +20,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
         public ZenriliaMa3akCreate()
         {
             InitializeComponent();
-            if (Model.ZenriliaMa3ak.HasLocalCard==0)
+            if (ZenriliaMa3ak.HasLocalCard==0)
             {
                 NoCard.IsEnabled = true;
                 NoCard.IsChecked = true;
@@ -48,7 +48,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
             // Lines 44 to 56 set NoCard.IsEnabled again, so this line has no lasting effect.
             NoCard.IsEnabled = false;
             IssueCardTypeID = 2;
-            if (Model.ZenriliaMa3ak.HasLocalCard == 0)
+            if (ZenriliaMa3ak.HasLocalCard == 0)
             {
                 NoCard.IsEnabled = true;
                 NoCard.IsChecked = true;
@@ -72,7 +72,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
             cardNoLabel.IsVisible = false;
             cardNoPhone.IsVisible = false;
             IssueCardTypeID = 9;
-            if (Model.ZenriliaMa3ak.HasTadawulCard==0)
+            if (ZenriliaMa3ak.HasTadawulCard==0)
             {
                 NoCard.IsEnabled = true;
                 NoCard.IsChecked = true;
@@ -98,7 +98,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
             cardNoPhone.IsVisible = true;
             cardNoPhone.MaxLength = 10;
             IssueCardTypeID = 10;
-            if (Model.ZenriliaMa3ak.HasMizaWallet == 0)
+            if (ZenriliaMa3ak.HasMizaWallet == 0)
             {
                 NoCard.IsEnabled = true;
                 NoCard.IsChecked = true;
@@ -208,7 +208,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
                         // && binds tighter than ||. cardNoPhone is the page control and not null
                         // once the page is built, so only the Miza-without-wallet branch can be
                         // true. Every other case goes to the recharge request.
-                        if (cardNoPhone == null && RadioMiza.IsChecked == false || (RadioMiza.IsChecked == true && Model.ZenriliaMa3ak.HasMizaWallet == 0))
+                        if (cardNoPhone == null && RadioMiza.IsChecked == false || (RadioMiza.IsChecked == true && ZenriliaMa3ak.HasMizaWallet == 0))
                         {
                             // A new issue request carries the same fields as the recharge request.
                             // Only the type passed to Agreement differs.

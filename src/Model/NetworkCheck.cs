@@ -1,0 +1,12 @@
+using Plugin.Connectivity;
+
+namespace BrabeTia.Model
+{
+    public class NetworkCheck
+    {
+        public static bool IsInternet()
+        {
+            return CrossConnectivity.Current.IsConnected;
+        }
+    }
+}
