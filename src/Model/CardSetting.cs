@@ -85,12 +85,10 @@ namespace BrabeTia.Model
                                 Login.error = "CM-3";
                                 return;
                             }
-
-
-                        }
-                        else
-                        {
-                            Login.OK = "OK";
+                            else
+                            {
+                                Login.OK = "OK";
+                            }
                         }
 
                     }

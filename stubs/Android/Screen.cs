@@ -44,11 +44,21 @@ namespace BrabeTia.Droid
             }
         }
 
-        // What the renderer does when it shows a page: afterwards its alerts reach the platform.
+        // What the renderer does when it shows a page: it appears, and its alerts reach the platform.
+        static Page shown;
+
         static void EnablePages()
         {
+            var modal = App.MainPage.Navigation.ModalStack;
+            var root = modal.Count > 0 ? modal[modal.Count - 1] : App.MainPage;
+            if (root != shown)
+            {
+                shown?.SendDisappearing();
+                shown = root;
+                root.SendAppearing();
+            }
             var pages = new List<Page> { App.MainPage };
-            pages.AddRange(App.MainPage.Navigation.ModalStack);
+            pages.AddRange(modal);
             pages.AddRange(PopupNavigation.Instance.PopupStack);
             foreach (var page in pages)
                 Enable(page);

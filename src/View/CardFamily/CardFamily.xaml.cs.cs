@@ -35,7 +35,7 @@ namespace BrabeTia.View.CardFamily
         /// <summary>
         /// Runs the checks in a fixed order and stops at the first failure. Each check reports
         /// through static fields on Login, not through return values, so every step must be awaited
-        /// before its fields are read. When all checks pass, nothing further happens here.
+        /// before its fields are read. When all checks pass, the issuance page opens.
         /// </summary>
         async void newFmailyCard_Tapped(object sender, EventArgs e)
         {
@@ -126,7 +126,11 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return; 
                 }
-                
+                try
+                {
+                    await Navigation.PushModalAsync(CardIssuanceFamily);
+                }
+                catch { }
             }
             else
             {
@@ -139,6 +143,7 @@ namespace BrabeTia.View.CardFamily
             }
         }
 
+        CardIssuanceFamily CardIssuanceFamily = new CardIssuanceFamily();
 
         /// <summary>
         /// Same sequence as newFmailyCard_Tapped, using RechargeCradCheck for the last check. After

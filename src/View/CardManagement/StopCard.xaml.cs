@@ -24,7 +24,7 @@ namespace BrabeTia.View.CardManagement
             InitializeComponent();
             PhoneNo.Text = View.User.Login.Phonec;
             CardManagement.CardTypeID = CardTypeID;
-            CardManagement.ServiceKindID = 3;
+            CardManagement.ServiceKindID = 2;
             GetLocations(CardTypeID);
             GetCardTypeSelect(CardTypeID);
             if (CardTypeID == 1)

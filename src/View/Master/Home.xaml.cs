@@ -63,7 +63,7 @@ namespace BrabeTia.View.Master
             }
             if (ItemsMessage[1].flag == 1)
             {
-                string Msg = ItemsMessage[0].message;
+                string Msg = ItemsMessage[1].message;
                 await DisplayAlert("", Msg, "موافق");
             }
         }

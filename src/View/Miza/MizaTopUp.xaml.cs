@@ -19,8 +19,12 @@ namespace BrabeTia.View.Miza
         public MizaTopUp()
         {
             InitializeComponent();
-            // The phone number comes from Miza and the entry is read-only, so the submitted number
-            // is always the one loaded here.
+        }
+
+        protected override void OnAppearing()
+        {
+            // The phone number comes from Miza, set by the wallet check before this page opens, and
+            // the entry is read-only, so the submitted number is always the one loaded here.
             PhoneNumber.Text = Miza.PhoneNumber;
         }
 

@@ -230,9 +230,7 @@ namespace BrabeTia.View.Replacement
                     await Model.Replacement.CheckHaveRequest(BrabeTia.View.User.Login.CustomerID, CardTypeID);
                     if (BrabeTia.View.User.Login.error == "-2T")
                     {
-
-                        // The loading indicator shown above is not hidden on this path or on the
-                        // early returns below.
+                        UserDialogs.Instance.HideLoading();
                         if (_istapped)
                             return;
                         _istapped = true;

@@ -93,6 +93,8 @@ namespace BrabeTia.View.Support
                 // is sent.
                 CardTypesSelect Item = product.SelectedItem as CardTypesSelect;
                 productSelected = Item.ID;            
+                // The categories are numbered from 1, in the order the picker lists them.
+                ProblemClassSelected = ProblemClass.SelectedIndex + 1;
 
                 
                 Uri uri = new Uri(Setting.Url + "/TicketInsert");
