@@ -115,6 +115,7 @@ namespace BrabeTia.Droid
             foreach (var alert in MainLoop.Alerts)
                 Console.WriteLine("alert: " + string.Join(" / ", new[] { alert.Title, alert.Message }.Where(t => !string.IsNullOrEmpty(t)))
                     + string.Concat(new[] { alert.Accept, alert.Cancel }.Where(b => b != null).Select(b => " [" + b + "]")));
+            Console.WriteLine();
             Console.Out.Flush();
         }
 

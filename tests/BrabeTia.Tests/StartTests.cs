@@ -7,12 +7,12 @@ namespace BrabeTia.Tests
         [Fact]
         public void AppStartsOnWelcomeSwipeShowsLoginAndBackClosesTheApp()
         {
-            var run = new AppRun("swipe SwipeView1", "back");
-            Assert.StartsWith("\n== Welcome", run.Screens[0]);
-            Assert.Contains("== Login", run.After("swipe SwipeView1"));
-            Assert.Contains("entry UserName", run.After("swipe SwipeView1"));
-            Assert.Contains("app closed", run.After("back"));
-            Assert.Equal(0, run.ExitCode);
+            using var app = new AppSession();
+            Assert.StartsWith("== Welcome", app.Screen);
+            Assert.Contains("== Login", app.Do("swipe SwipeView1"));
+            Assert.Contains("entry UserName", app.Screen);
+            Assert.Contains("app closed", app.Do("back"));
+            Assert.True(app.Closed);
         }
     }
 }
