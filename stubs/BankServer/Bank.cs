@@ -279,7 +279,8 @@ class Store
         ("operation", r.Kind switch { "recharge" => 2, "replace" => 3, "manage" => 4, _ => 1 }));
     object TicketRow(Ticket t)
     {
-        var cls = int.TryParse(t.problemClass, out var i) && i >= 0 && i < problemClasses.Count ? problemClasses[i] : t.problemClass;
+        // problemClass is the category numbered from 1, in the order of ProblemClasses.
+        var cls = int.TryParse(t.problemClass, out var i) && i >= 1 && i <= problemClasses.Count ? problemClasses[i - 1] : t.problemClass;
         return new
         {
             t.ID, customerID = t.CustomerID, Problem = string.Join(" - ", new[] { TypeName(t.product ?? 0), cls }.Where(x => !string.IsNullOrEmpty(x))), t.Notes,
