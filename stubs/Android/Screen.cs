@@ -121,7 +121,18 @@ namespace BrabeTia.Droid
 
         static IEnumerable<Element> Children(Element e) => ((IElementController)e).LogicalChildren;
 
-        static string Name(Element e) => e.StyleId ?? "";
+        static string Name(Element e) => e.StyleId ?? FieldName(e) ?? "";
+
+        // A control that its page builds in code and keeps in a field goes by the field's name, as
+        // x:Name names it in XAML.
+        static string FieldName(Element e)
+        {
+            var page = e.Parent;
+            while (page != null && !(page is Page))
+                page = page.Parent;
+            return page?.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                .FirstOrDefault(f => ReferenceEquals(f.GetValue(page), e))?.Name;
+        }
 
         static string Handler(Delegate d) => d?.GetInvocationList().First().Method.Name ?? "";
 
