@@ -237,7 +237,7 @@ class Store
             BranchID = I(b, "BranchID") is int br && br != 0 ? br : c.BranchID,
             ServiceKind = (int?)N(b, "ServiceKind"), ReasonID = (int?)(N(b, "ReasonID") ?? N(b, "ReasonWhyID")),
             Note = S(b, "Note") ?? S(b, "Notes"), Data = b,
-            ParentID = kind == "issue" ? null : Held(c.ID, t).FirstOrDefault()?.ID,
+            ParentID = kind == "issue" ? null : (int?)N(b, "TadawulIssuanceID") ?? Held(c.ID, t).FirstOrDefault()?.ID,
         });
         return "1";
     }
@@ -400,7 +400,8 @@ class Store
             ["/MizaInsert"] = b => Add(b, 10, "issue"),
             ["/MizaRecharge"] = b => Add(b, 10, "recharge"),
             ["/TadawulInsert"] = b => Add(b, 9, "issue"),
-            ["/TadawulRecharge"] = b => Add(b, 9, "recharge"),
+            // A recharge names the card it is for: one the customer holds.
+            ["/TadawulRecharge"] = b => Held(Cu(b), 9).Any(r => r.ID == I(b, "TadawulIssuanceID")) ? Add(b, 9, "recharge") : "0",
             ["/MoneyGramInsertByBranch"] = b => Add(b, 8, "transfer"),
             ["/GiftCardInsert"] = b => Add(b, 7, "issue"),
             ["/GiftRechargeCard"] = b => Add(b, 7, "recharge"),
