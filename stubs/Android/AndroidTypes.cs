@@ -76,6 +76,9 @@ namespace Android.OS
         {
             if (pid != MyPid())
                 throw new InvalidOperationException("only the app's own process can be killed");
+            // What the app asked the device to open before it ended (another app takes the screen).
+            foreach (var uri in global::Xamarin.Forms.Platform.Android.MainLoop.OpenedUris)
+                Console.WriteLine("opened: " + uri);
             Console.WriteLine("app closed");
             Console.Out.Flush();
             Environment.Exit(0);
