@@ -10,7 +10,13 @@ namespace BrabeTia.Tests
     /// </summary>
     public sealed class BankRun : IDisposable
     {
-        readonly WebApplication app = BankServer.Bank.Start();
+        readonly WebApplication app;
+
+        /// <summary>Starts the bank; seedFile replaces its seed data (default: seed.json).</summary>
+        public BankRun(string seedFile = null)
+        {
+            app = BankServer.Bank.Start(seedFile);
+        }
 
         /// <summary>The code or password in the last SMS sent to the phone.</summary>
         public string LastSms(string phone)
