@@ -1,40 +1,22 @@
-// Stand-in for the display of the Android build of Xamarin.Essentials: the pages that size their
-// lists from it (ATM locations, support tickets, request lists) read a common phone's screen.
-using System;
-
+// Stand-in for the Android build's display information: the pages size their lists from the screen
+// height in device-independent units (pixels / density). A phone of 1080 x 2400 px at density 3.
 namespace Xamarin.Essentials
 {
     public static class DeviceDisplay
     {
-        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 2340, 2.75, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
+        public static DisplayInfo MainDisplayInfo => new DisplayInfo(2400, 3);
     }
 
-    public enum DisplayOrientation { Unknown, Portrait, Landscape }
-
-    public enum DisplayRotation { Unknown, Rotation0, Rotation90, Rotation180, Rotation270 }
-
-    public readonly struct DisplayInfo : IEquatable<DisplayInfo>
+    public readonly struct DisplayInfo
     {
-        public DisplayInfo(double width, double height, double density, DisplayOrientation orientation, DisplayRotation rotation)
+        public DisplayInfo(double height, double density)
         {
-            Width = width;
             Height = height;
             Density = density;
-            Orientation = orientation;
-            Rotation = rotation;
         }
 
-        public double Width { get; }
         public double Height { get; }
+
         public double Density { get; }
-        public DisplayOrientation Orientation { get; }
-        public DisplayRotation Rotation { get; }
-
-        public bool Equals(DisplayInfo other) =>
-            Width == other.Width && Height == other.Height && Density == other.Density && Orientation == other.Orientation && Rotation == other.Rotation;
-
-        public override bool Equals(object obj) => obj is DisplayInfo d && Equals(d);
-
-        public override int GetHashCode() => (Width, Height, Density, Orientation, Rotation).GetHashCode();
     }
 }
