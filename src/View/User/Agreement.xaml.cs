@@ -309,13 +309,13 @@ namespace BrabeTia.View.User
                         // Only travel issuance pushes Home as a modal page. Every other result
                         // replaces Application.Current.MainPage with a new MasterDetailPage1,
                         // which drops the existing navigation stack.
-                        await Navigation.PushModalAsync(new Master.Home());
+                        await Application.Current.MainPage.Navigation.PushModalAsync(new Master.Home());
                         await PopupNavigation.Instance.PopAsync(true);
                     }
                     else if (ms == "لقد تم الطلب مسبقا!")
                     {
                         await DisplayAlert("", ms, "موافق");
-                        await Navigation.PushModalAsync(new Master.Home());
+                        await Application.Current.MainPage.Navigation.PushModalAsync(new Master.Home());
                         await PopupNavigation.Instance.PopAsync(true);
                     }
                 }
