@@ -72,8 +72,24 @@ namespace BrabeTia.Tests
             process.Dispose();
         }
 
-        /// <summary>The steps from Welcome to the main screen, answering the notice Home shows.</summary>
+        /// <summary>The steps from Welcome through Login's sign-in button.</summary>
         public string SignIn(string phone, string password) =>
             Do("swipe SwipeView1", "type UserName " + phone, "type Password " + password, "tap Login_Clicked");
+
+        /// <summary>A new session signed in, with the notice that Home shows answered.</summary>
+        public static AppSession SignedIn(string phone, string password)
+        {
+            var app = new AppSession();
+            app.SignIn(phone, password);
+            Assert.Contains("== Home", app.Do("answer موافق"));
+            return app;
+        }
+
+        /// <summary>Checks that the alert with the message is open and answers it.</summary>
+        public string Alert(string message)
+        {
+            Assert.Contains("alert: " + message + " [موافق]", Screen);
+            return Do("answer موافق");
+        }
     }
 }

@@ -22,15 +22,6 @@ namespace BrabeTia.Tests
         internal static string Page(string screen) =>
             Array.Find(screen.Split('\n'), l => l.StartsWith("== "))?.Substring(3).Split(':')[0];
 
-        /// <summary>Signs in and answers the notice that Home shows, leaving the main screen.</summary>
-        internal static AppSession SignedIn(string phone, string password)
-        {
-            var app = new AppSession();
-            app.SignIn(phone, password);
-            Assert.Equal("Home", Page(app.Do("answer " + Ok)));
-            return app;
-        }
-
         /// <summary>Answers the alert that confirms a sent request, then the notice of the Home it opens.</summary>
         static void BackHome(AppSession app)
         {
@@ -42,7 +33,7 @@ namespace BrabeTia.Tests
         public void NewLocalCardIsSentOnceAndListedAsPending()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Salem, SalemPw);
+            using var app = AppSession.SignedIn(Salem, SalemPw);
             app.Do("tap Local_Tapped");
             Assert.Equal("CardIssuanceLocal", Page(app.Do("tap newLocalCard_Tapped")));
             Assert.Equal("Agreement", Page(app.Do("tap Button_Clicked")));
@@ -62,7 +53,7 @@ namespace BrabeTia.Tests
         public void LocalRechargeIsSentOnce()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             app.Do("tap Local_Tapped");
             Assert.Equal("RechargeCardLocal", Page(app.Do("tap rechargeLocalCard_Tapped")));
             app.Do("type cardNo 4821", "type Amount 500");
@@ -77,7 +68,7 @@ namespace BrabeTia.Tests
         public void NewFamilyCardOpensItsPageAndIsSentOnce()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Salem, SalemPw);
+            using var app = AppSession.SignedIn(Salem, SalemPw);
             app.Do("tap family_Tapped");
             var page = app.Do("tap newFmailyCard_Tapped");
             Assert.Equal("CardIssuanceFamily", Page(page));
@@ -94,7 +85,7 @@ namespace BrabeTia.Tests
         public void NewTravelCardIsSentOnceAndHomeOpens()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Khaled, KhaledPw);
+            using var app = AppSession.SignedIn(Khaled, KhaledPw);
             app.Do("tap Travel_Tapped");
             Assert.Equal("CardIssuanceTravel", Page(app.Do("tap NewVisaCard_Tapped")));
             app.Do("type Amount 3000");
@@ -109,7 +100,7 @@ namespace BrabeTia.Tests
         public void TravelRechargeIsSentOnce()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             app.Do("tap Travel_Tapped");
             Assert.Equal("RechargeCardTravel", Page(app.Do("tap rechargeVisaCard_Tapped")));
             app.Do("type cardNo 5560", "type Amount 500");
@@ -124,7 +115,7 @@ namespace BrabeTia.Tests
         public void RequestListShowsTheRequestsOfTheHubsCardTypeOnly()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             app.Do("tap Travel_Tapped");
             var list = app.Do("tap requestCard_Tapped");
             var issued = DateTime.Now.AddDays(-400);
@@ -137,7 +128,7 @@ namespace BrabeTia.Tests
         public void LocalCardRulesTheBranchSwitchAndTheRechargeFields()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             app.Do("tap Local_Tapped");
             // New local cards are switched off at branch 1.
             Assert.Contains("alert: الخدمة متوقفة حاليا", app.Do("tap newLocalCard_Tapped"));
@@ -158,7 +149,7 @@ namespace BrabeTia.Tests
         public void CustomerWithoutCardsIsRefusedRechargeAndReplacementAndHasNoRequests()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Salem, SalemPw);
+            using var app = AppSession.SignedIn(Salem, SalemPw);
             app.Do("tap Local_Tapped");
             Assert.Contains("label: لا يوجد لديك طلبات", app.Do("tap Request_Tapped"));
             app.Do("back");
@@ -177,7 +168,7 @@ namespace BrabeTia.Tests
         public void TravelCardRulesTheIssueAmountAndRechargeWithoutCard()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Khaled, KhaledPw);
+            using var app = AppSession.SignedIn(Khaled, KhaledPw);
             app.Do("tap Travel_Tapped");
             Assert.Contains("alert: لا يمكنك طلب شحن بطاقة لأنه ليس لديك بطاقة مسبقا !", app.Do("tap rechargeVisaCard_Tapped"));
             app.Do("answer " + Ok, "tap NewVisaCard_Tapped");
@@ -195,7 +186,7 @@ namespace BrabeTia.Tests
         public void TravelRechargeRulesTheYearsCap()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             app.Do("tap Travel_Tapped", "tap rechargeVisaCard_Tapped");
             Assert.Contains("alert: يرجى ادخال القيمة", app.Do("tap Button_Clicked"));
             app.Do("answer " + Ok, "type Amount 7001");

@@ -9,20 +9,6 @@ namespace BrabeTia.Tests
         const string Salem = "0923456789", SalemPw = "Salem2024"; // no national ID
         const string Khaled = "0917000070", KhaledPw = "Khaled2024"; // national ID, nothing held
 
-        static AppSession Start(string phone, string password)
-        {
-            var app = new AppSession();
-            app.SignIn(phone, password);
-            Assert.Contains("== Home", app.Do("answer موافق"));
-            return app;
-        }
-
-        static void Alert(AppSession app, string message)
-        {
-            Assert.Contains("alert: " + message + " [موافق]", app.Screen);
-            app.Do("answer موافق");
-        }
-
         // The create page's entries are built in code without x:Name: the screen names them by
         // the page's fields.
         static string OpenForm(AppSession app) => app.Do("tap ZenriliaMa3ak_Tapped", "tap ZenriliaMa3ak_Tapped");
@@ -31,7 +17,7 @@ namespace BrabeTia.Tests
         public void FinanceOnTheLocalCardIsSentAsARechargeAndListed()
         {
             using var bank = new BankRun();
-            using var app = Start(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             var form = OpenForm(app);
             Assert.Contains("== ZenriliaMa3akCreate", form);
             Assert.Contains("radio RadioLocal: البطاقة المحلية (x)", form);
@@ -39,7 +25,7 @@ namespace BrabeTia.Tests
                 "type FirstGuarantyName علي سالم", "type FirstGuarantyAccountNumber 1002003099", "type cardNoPhone 4821");
             Assert.Contains("== Agreement", app.Do("type Amount 1500", "tap Button_Clicked"));
             app.Do("tap Agreement_Clicked");
-            Alert(app, "تم إرسال طلب شحن البطاقة بنجاح");
+            app.Alert("تم إرسال طلب شحن البطاقة بنجاح");
             Assert.Contains("== Home", app.Screen);
             app.Do("answer موافق");
             var list = app.Do("tap ZenriliaMa3ak_Tapped", "tap ZenriliaMa3akRequest_Tapped");
@@ -50,16 +36,16 @@ namespace BrabeTia.Tests
         public void FinanceOnANewMizaWalletIsANewRequestAndTheFullAllowanceEndsTheService()
         {
             using var bank = new BankRun();
-            using var app = Start(Khaled, KhaledPw);
+            using var app = AppSession.SignedIn(Khaled, KhaledPw);
             OpenForm(app);
             Assert.Contains("label: رقم الموبايل", app.Do("check محفظة ميزا"));
             app.Do("type cardNoPhone 091700007", "type Amount 3000", "tap Button_Clicked");
-            Alert(app, "رقم الموبايل يجب ان يتكون من 10 ارقام");
+            app.Alert("رقم الموبايل يجب ان يتكون من 10 ارقام");
             Assert.Contains("== Agreement", app.Do("type cardNoPhone 0917000071", "tap Button_Clicked"));
             app.Do("tap Agreement_Clicked");
-            Alert(app, "تم إرسال طلب إصدار البطاقة بنجاح");
+            app.Alert("تم إرسال طلب إصدار البطاقة بنجاح");
             app.Do("answer موافق", "tap ZenriliaMa3ak_Tapped", "tap ZenriliaMa3ak_Tapped");
-            Alert(app, "لقد قمت مسبقا بالإشتراك في هذه الخدمة");
+            app.Alert("لقد قمت مسبقا بالإشتراك في هذه الخدمة");
         }
 
         [Fact]
@@ -67,28 +53,28 @@ namespace BrabeTia.Tests
         {
             using var bank = new BankRun();
             const string limits = "يجب ان تكون القيمه اكبر من 1000 وألا تتجاوز القيمة 3000 دينار";
-            using (var app = Start(Salem, SalemPw))
+            using (var app = AppSession.SignedIn(Salem, SalemPw))
             {
                 app.Do("tap ZenriliaMa3ak_Tapped", "tap ZenriliaMa3ak_Tapped");
-                Alert(app, "هذه الخدمة متوفرة لحاملي الجنسية الليبية فقط");
+                app.Alert("هذه الخدمة متوفرة لحاملي الجنسية الليبية فقط");
             }
-            using (var app = Start(Ahmed, AhmedPw))
+            using (var app = AppSession.SignedIn(Ahmed, AhmedPw))
             {
                 OpenForm(app);
                 app.Do("type cardNoPhone 4821", "tap Button_Clicked");
-                Alert(app, "يرجى ادخال قيمة الشحن");
+                app.Alert("يرجى ادخال قيمة الشحن");
                 app.Do("type Amount 999", "tap Button_Clicked");
-                Alert(app, limits);
+                app.Alert(limits);
                 app.Do("type Amount 3001", "tap Button_Clicked");
-                Alert(app, limits);
+                app.Alert(limits);
                 Assert.Contains("== Agreement", app.Do("type Amount 1000", "tap Button_Clicked"));
                 app.Do("tap Agreement_Clicked");
-                Alert(app, "تم إرسال طلب شحن البطاقة بنجاح");
+                app.Alert("تم إرسال طلب شحن البطاقة بنجاح");
                 app.Do("answer موافق");
                 OpenForm(app);
                 Assert.Contains("== Agreement", app.Do("type cardNoPhone 4821", "type Amount 1000", "tap Button_Clicked"));
                 app.Do("tap Agreement_Clicked");
-                Alert(app, "لقد قمت بالإشتراك  مسبقا");
+                app.Alert("لقد قمت بالإشتراك  مسبقا");
             }
         }
     }

@@ -13,7 +13,7 @@ namespace BrabeTia.Tests
         public void LostLocalCardReplacementIsSentOnceAndListed()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             app.Do("tap Local_Tapped");
             var page = app.Do("tap lostLocalCard_Tapped");
             Assert.Equal("Replacement", Page(page));
@@ -32,7 +32,7 @@ namespace BrabeTia.Tests
         public void ReplacementRulesCardNumberNotesAndPendingRequest()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             app.Do("tap family_Tapped", "tap lostFamilyCard_Tapped", "type NotesTXT تلف الشريحة");
             // These two reasons need the card's last digits.
             foreach (var reason in new[] { "1", "2" })
@@ -56,7 +56,7 @@ namespace BrabeTia.Tests
         public void ReplacementIsRefusedWithoutACard()
         {
             using var bank = new BankRun();
-            using var app = SignedIn(Salem, SalemPw);
+            using var app = AppSession.SignedIn(Salem, SalemPw);
             const string noCard = "alert: لا يمكنك طلب إصدار بطاقة بديلة لأنه ليس لديك بطاقة مسبقا !";
             app.Do("tap Local_Tapped");
             Assert.Contains(noCard, app.Do("tap lostLocalCard_Tapped"));

@@ -7,14 +7,6 @@ namespace BrabeTia.Tests
     {
         const string Ok = "موافق";
 
-        static AppSession SignedIn(string phone, string password)
-        {
-            var app = new AppSession();
-            app.SignIn(phone, password);
-            app.Do("answer " + Ok);
-            return app;
-        }
-
         // Opens the MoneyGram form of the registered customer from the main screen.
         static void OpenMoneyGramForm(AppSession app)
         {
@@ -33,7 +25,7 @@ namespace BrabeTia.Tests
         public void MoneyGramTransferIsSentAndListedAsPending()
         {
             using var bank = new BankRun();
-            using var app = SignedIn("0912345678", "Ahmed2024");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
             OpenMoneyGramForm(app);
             FillMoneyGramForm(app, "2000");
             Assert.Contains("== Agreement", app.Do("tap Button_Clicked"));
@@ -53,7 +45,7 @@ namespace BrabeTia.Tests
         public void MoneyGramFormRefusesEachEmptyFieldAndAnAmountOutside100To2000()
         {
             using var bank = new BankRun();
-            using var app = SignedIn("0912345678", "Ahmed2024");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
             OpenMoneyGramForm(app);
             // No branch picked yet.
             Assert.Contains("alert:  يرجى التأكد من ادخال جميع الحقول", app.Do("tap Button_Clicked"));
@@ -100,7 +92,7 @@ namespace BrabeTia.Tests
         public void SmsBankingSubscriptionIsSentWithTheCodeOnlyAndThenPending()
         {
             using var bank = new BankRun();
-            using var app = SignedIn("0923456789", "Salem2024");
+            using var app = AppSession.SignedIn("0923456789", "Salem2024");
             var form = app.Do("tap SMSOrder_Tapped", "tap SMSOrder_Tapped");
             Assert.Contains("== SMSOrder", form);
             Assert.Contains("entry PassportNum []: LY7654321", form);
@@ -126,7 +118,7 @@ namespace BrabeTia.Tests
         public void SmsCodeGoesToTheOtherPhoneOfTheChosenOperator()
         {
             using var bank = new BankRun();
-            using var app = SignedIn("0923456789", "Salem2024");
+            using var app = AppSession.SignedIn("0923456789", "Salem2024");
             var form = app.Do("tap SMSOrder_Tapped", "tap SMSOrder_Tapped");
             Assert.Contains("radio RB_OtherPhone094: 094 ( ) (disabled)", form);
             Assert.Contains("entry OtherPhone []:  (disabled)", form);
@@ -143,7 +135,7 @@ namespace BrabeTia.Tests
         public void SmsTileShowsHowToUseAndRefusesASubscribedCustomer()
         {
             using var bank = new BankRun();
-            using var app = SignedIn("0912345678", "Ahmed2024");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
             var info = app.Do("tap SMSOrder_Tapped", "tap SMSInformation_Tapped");
             Assert.Contains("== SMSInformation", info);
             Assert.Contains("كيفية إستخدام خدمة SMS", info);
@@ -158,7 +150,7 @@ namespace BrabeTia.Tests
         public void SupportTicketIsSentWithThePickedCategoryAndListed()
         {
             using var bank = new BankRun();
-            using var app = SignedIn("0912345678", "Ahmed2024");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
             var form = app.Do("tap Support_Tapped", "tap SupportNew_Tapped");
             Assert.Contains("picker product: بطاقة فيزا السياحية | بطاقة النخلة المحلية | بطاقة أرباب الأسر | بطاقة تداول", form);
             app.Do("pick product 1", "pick ProblemClass 2", "type Notes البطاقة لا تقبل الرقم السري بعد التفعيل");
@@ -174,7 +166,7 @@ namespace BrabeTia.Tests
         public void SupportTicketNeedsAProductAndADescription()
         {
             using var bank = new BankRun();
-            using var app = SignedIn("0912345678", "Ahmed2024");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
             app.Do("tap Support_Tapped", "tap SupportNew_Tapped");
             Assert.Contains("alert:  يرجى التأكد من ادخال الحقول", app.Do("tap Button_Clicked"));
             app.Do("answer " + Ok, "pick product 0");
@@ -185,7 +177,7 @@ namespace BrabeTia.Tests
         public void SupportRequestListsTheTicketsWithTheBanksReply()
         {
             using var bank = new BankRun();
-            using var app = SignedIn("0912345678", "Ahmed2024");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
             var tickets = app.Do("tap Support_Tapped", "tap SupportRequest_Tapped");
             Assert.Contains("== SupportRequest", tickets);
             Assert.Matches(@"row: بطاقة فيزا السياحية - شحن \| البطاقة لا تعمل في أجهزة الصراف خارج ليبيا \| \d\d/\d\d/\d{4} [^|]*\n", tickets);
@@ -196,7 +188,7 @@ namespace BrabeTia.Tests
         public void AtmLocationsAreListedAndPinnedOnTheMap()
         {
             using var bank = new BankRun();
-            using var app = SignedIn("0912345678", "Ahmed2024");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
             var atms = app.Do("tap ATMLocations_Tapped");
             Assert.Contains("== ATMLocations", atms);
             Assert.Contains("row: فرع مصراتة | مصراتة - شارع طرابلس | متوقف", atms);

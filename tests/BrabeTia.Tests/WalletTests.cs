@@ -8,33 +8,18 @@ namespace BrabeTia.Tests
         const string Ahmed = "0912345678", AhmedPw = "Ahmed2024"; // holds the Miza wallet and the Tadawul card
         const string Salem = "0923456789", SalemPw = "Salem2024"; // holds neither
 
-        // Signed in, the Home notice answered.
-        static AppSession Start(string phone, string password)
-        {
-            var app = new AppSession();
-            app.SignIn(phone, password);
-            Assert.Contains("== Home", app.Do("answer موافق"));
-            return app;
-        }
-
-        static void Alert(AppSession app, string message)
-        {
-            Assert.Contains("alert: " + message + " [موافق]", app.Screen);
-            app.Do("answer موافق");
-        }
-
         [Fact]
         public void MizaNewSubscriptionFromTheProfileIsSentAndListed()
         {
             using var bank = new BankRun();
-            using var app = Start(Salem, SalemPw);
+            using var app = AppSession.SignedIn(Salem, SalemPw);
             var form = app.Do("tap Miza_Tapped", "tap MizaNewSubscribe_Tapped");
             Assert.Contains("== MizaNewSubscribe", form);
             Assert.Contains("entry EnName []: Salem Khalifa Alwarfalli", form);
             Assert.Contains("entry PhoneNumber []: " + Salem, form);
             Assert.Contains("== Agreement", app.Do("type Amount 100", "tap Button_Clicked"));
             app.Do("tap Agreement_Clicked");
-            Alert(app, "لقد قمت بطلب الإشتراك في محفظة ميزا بنجاح");
+            app.Alert("لقد قمت بطلب الإشتراك في محفظة ميزا بنجاح");
             Assert.Contains("== Home", app.Screen);
             app.Do("answer موافق");
             var list = app.Do("tap Miza_Tapped", "tap MizaRequest_Tapped");
@@ -45,13 +30,13 @@ namespace BrabeTia.Tests
         public void MizaTopUpForTheWalletPhoneIsSentAndListed()
         {
             using var bank = new BankRun();
-            using var app = Start(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             var form = app.Do("tap Miza_Tapped", "tap MizaTopUp_Tapped");
             Assert.Contains("== MizaTopUp", form);
             Assert.Contains("entry PhoneNumber []: " + Ahmed, form);
             Assert.Contains("== Agreement", app.Do("type Amount 250", "tap Button_Clicked"));
             app.Do("tap Agreement_Clicked");
-            Alert(app, "لقد قمت بطلب شحن في محفظة ميزا بنجاح");
+            app.Alert("لقد قمت بطلب شحن في محفظة ميزا بنجاح");
             app.Do("answer موافق");
             var list = app.Do("tap Miza_Tapped", "tap MizaRequest_Tapped");
             Assert.Matches(@"row: طلب شحن محفظة ميزا \|.* \| 250 \| قيد الإجراء", list);
@@ -62,39 +47,39 @@ namespace BrabeTia.Tests
         {
             using var bank = new BankRun();
             const string limits = "يجب ان تكون القيمه اكبر من 50 وألا تتجاوز القيمة 5000 دينار";
-            using (var app = Start(Salem, SalemPw))
+            using (var app = AppSession.SignedIn(Salem, SalemPw))
             {
                 app.Do("tap Miza_Tapped", "tap MizaTopUp_Tapped");
-                Alert(app, "يرجى طلب إشتراك في محفظة ميزا قبل طلب الشحن");
+                app.Alert("يرجى طلب إشتراك في محفظة ميزا قبل طلب الشحن");
 
                 app.Do("tap MizaNewSubscribe_Tapped", "tap Button_Clicked");
-                Alert(app, "يرجى ادخال قيمة الشحن");
+                app.Alert("يرجى ادخال قيمة الشحن");
                 Assert.Matches(@"(?m)^entry PhoneNumber \[\]: $", app.Do("check أخر جديد"));
                 app.Do("type PhoneNumber 091700001", "type Amount 100", "tap Button_Clicked");
-                Alert(app, "رقم الموبايل يجب ان يتكون من 10 ارقام");
+                app.Alert("رقم الموبايل يجب ان يتكون من 10 ارقام");
                 app.Do("type PhoneNumber 0917000001", "type Amount 49", "tap Button_Clicked");
-                Alert(app, limits);
+                app.Alert(limits);
                 app.Do("type Amount 5001", "tap Button_Clicked");
-                Alert(app, limits);
+                app.Alert(limits);
                 Assert.Contains("== Agreement", app.Do("type Amount 5000", "tap Button_Clicked"));
                 app.Do("tap Agreement_Clicked");
-                Alert(app, "لقد قمت بطلب الإشتراك في محفظة ميزا بنجاح");
+                app.Alert("لقد قمت بطلب الإشتراك في محفظة ميزا بنجاح");
                 app.Do("answer موافق", "tap Miza_Tapped", "tap MizaNewSubscribe_Tapped");
-                Alert(app, "يوجد لديك طلب الاشتراك ميزا مسبقاً أرجو الإنتظار حتى يتم النظر فيه");
+                app.Alert("يوجد لديك طلب الاشتراك ميزا مسبقاً أرجو الإنتظار حتى يتم النظر فيه");
             }
-            using (var app = Start(Ahmed, AhmedPw))
+            using (var app = AppSession.SignedIn(Ahmed, AhmedPw))
             {
                 app.Do("tap Miza_Tapped", "tap MizaNewSubscribe_Tapped");
-                Alert(app, "لقد قمت بالإشتراك في محفظة ميزا مسبقا");
+                app.Alert("لقد قمت بالإشتراك في محفظة ميزا مسبقا");
                 app.Do("tap MizaTopUp_Tapped", "type Amount 49", "tap Button_Clicked");
-                Alert(app, limits);
+                app.Alert(limits);
                 app.Do("type Amount 5001", "tap Button_Clicked");
-                Alert(app, limits);
+                app.Alert(limits);
                 Assert.Contains("== Agreement", app.Do("type Amount 50", "tap Button_Clicked"));
                 app.Do("tap Agreement_Clicked");
-                Alert(app, "لقد قمت بطلب شحن في محفظة ميزا بنجاح");
+                app.Alert("لقد قمت بطلب شحن في محفظة ميزا بنجاح");
                 app.Do("answer موافق", "tap Miza_Tapped", "tap MizaTopUp_Tapped");
-                Alert(app, "لديك طلب مسبقا قيد الإنتظار");
+                app.Alert("لديك طلب مسبقا قيد الإنتظار");
             }
         }
 
@@ -102,13 +87,13 @@ namespace BrabeTia.Tests
         public void TadawulNewCardIsSentAndListed()
         {
             using var bank = new BankRun();
-            using var app = Start(Salem, SalemPw);
+            using var app = AppSession.SignedIn(Salem, SalemPw);
             var form = app.Do("tap Tadawul_Tapped", "tap TadawulNew_Tapped");
             Assert.Contains("== Tadawul_Insert", form);
             Assert.Contains("entry PhoneNumber []: " + Salem, form);
             Assert.Contains("== Agreement", app.Do("tap Button_Clicked"));
             app.Do("tap Agreement_Clicked");
-            Alert(app, "تم إرسال طلب إصدار البطاقة بنجاح");
+            app.Alert("تم إرسال طلب إصدار البطاقة بنجاح");
             app.Do("answer موافق");
             var list = app.Do("tap Tadawul_Tapped", "tap TadawulRequest_Tapped");
             Assert.Matches(@"row: طلب إصدار بطاقة تداول \|.* \| قيد الإجراء", list);
@@ -118,12 +103,12 @@ namespace BrabeTia.Tests
         public void TadawulRechargeForTheHeldCardIsSentAndListed()
         {
             using var bank = new BankRun();
-            using var app = Start(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             Assert.Contains("== TadawulRecharge", app.Do("tap Tadawul_Tapped", "tap TadawulRecharge_Tapped"));
             Assert.Contains("== Agreement", app.Do("type PAN_No 9014031234567890", "type Amount 10000", "tap Button_Clicked"));
             // The bank takes a recharge only for a card the customer holds (TadawulIssuanceID).
             app.Do("tap Agreement_Clicked");
-            Alert(app, "تم إرسال طلب شحن البطاقة بنجاح");
+            app.Alert("تم إرسال طلب شحن البطاقة بنجاح");
             app.Do("answer موافق");
             var list = app.Do("tap Tadawul_Tapped", "tap TadawulRequest_Tapped");
             Assert.Matches(@"row: طلب شحن بطاقة تداول \|.* \| 10000 \| قيد الإجراء", list);
@@ -134,28 +119,28 @@ namespace BrabeTia.Tests
         {
             using var bank = new BankRun();
             const string limits = "يجب ان تكون القيمه اكبر من 100 وألا تتجاوز القيمة 10000 دينار";
-            using (var app = Start(Salem, SalemPw))
+            using (var app = AppSession.SignedIn(Salem, SalemPw))
             {
                 app.Do("tap Tadawul_Tapped", "tap TadawulRecharge_Tapped");
-                Alert(app, "يرجى طلب إصدار البطاقة أولاً");
+                app.Alert("يرجى طلب إصدار البطاقة أولاً");
             }
-            using (var app = Start(Ahmed, AhmedPw))
+            using (var app = AppSession.SignedIn(Ahmed, AhmedPw))
             {
                 app.Do("tap Tadawul_Tapped", "tap TadawulNew_Tapped");
-                Alert(app, "لقد قمت بطلب بطاقة مسبقا");
+                app.Alert("لقد قمت بطلب بطاقة مسبقا");
                 app.Do("tap TadawulRecharge_Tapped", "type Amount 500", "tap Button_Clicked");
-                Alert(app, "يرجى ادخال رقم البطاقة");
+                app.Alert("يرجى ادخال رقم البطاقة");
                 app.Do("type PAN_No 901403123456789", "tap Button_Clicked");
-                Alert(app, "يرجى ادخال رقم البطاقة كامل");
+                app.Alert("يرجى ادخال رقم البطاقة كامل");
                 app.Do("type PAN_No 9014031234567890", "type Amount 99", "tap Button_Clicked");
-                Alert(app, limits);
+                app.Alert(limits);
                 app.Do("type Amount 10001", "tap Button_Clicked");
-                Alert(app, limits);
+                app.Alert(limits);
                 Assert.Contains("== Agreement", app.Do("type Amount 100", "tap Button_Clicked"));
                 app.Do("tap Agreement_Clicked");
-                Alert(app, "تم إرسال طلب شحن البطاقة بنجاح");
+                app.Alert("تم إرسال طلب شحن البطاقة بنجاح");
                 app.Do("answer موافق", "tap Tadawul_Tapped", "tap TadawulRecharge_Tapped");
-                Alert(app, "لديك طلب مسبقا قيد الإنتظار او تحت الإجراء ");
+                app.Alert("لديك طلب مسبقا قيد الإنتظار او تحت الإجراء ");
             }
         }
 
@@ -163,7 +148,7 @@ namespace BrabeTia.Tests
         public void TadawulLostTileReachesReplacementAndTheCardManagementTileItsPages()
         {
             using var bank = new BankRun();
-            using var app = Start(Ahmed, AhmedPw);
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
             var page = app.Do("tap Tadawul_Tapped", "tap TadawulLost_Tapped");
             Assert.Contains("== Replacement", page);
             Assert.Contains("entry CardTypeTXT []: بطاقة تداول", page);
@@ -178,18 +163,18 @@ namespace BrabeTia.Tests
         public void TadawulLostTileRefusesWithoutACardAndWhileAReplacementIsPending()
         {
             using var bank = new BankRun();
-            using (var app = Start(Salem, SalemPw))
+            using (var app = AppSession.SignedIn(Salem, SalemPw))
             {
                 app.Do("tap Tadawul_Tapped", "tap TadawulLost_Tapped");
-                Alert(app, "لا يمكنك طلب إصدار بطاقة بديلة لأنه ليس لديك بطاقة مسبقا !");
+                app.Alert("لا يمكنك طلب إصدار بطاقة بديلة لأنه ليس لديك بطاقة مسبقا !");
             }
-            using (var app = Start(Ahmed, AhmedPw))
+            using (var app = AppSession.SignedIn(Ahmed, AhmedPw))
             {
                 app.Do("tap Tadawul_Tapped", "tap TadawulLost_Tapped", "pick ReasonTXT 0", "type CardNoTXT 1234567890",
                     "type NotesTXT فقدت البطاقة", "tap Button_Clicked");
-                Alert(app, "تم ارسال طلب بدل فاقد بنجاح");
+                app.Alert("تم ارسال طلب بدل فاقد بنجاح");
                 app.Do("answer موافق", "tap Tadawul_Tapped", "tap TadawulLost_Tapped");
-                Alert(app, "لديك طلب مسبقا قيد الإنتظار او تحت الإجراء");
+                app.Alert("لديك طلب مسبقا قيد الإنتظار او تحت الإجراء");
             }
         }
     }
