@@ -48,9 +48,8 @@ namespace BrabeTia.Tests
         public void ActivatingALocalCardSendsTheRequestOnceTheCodeIsTyped()
         {
             using var bank = new BankRun();
-            using var app = new AppSession();
-            app.SignIn("0912345678", "Ahmed2024");
-            var form = app.Do("answer موافق", "tap Local_Tapped", "tap CardManagement_Tapped", "tap ActivationCard_Tapped");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
+            var form = app.Do("tap Local_Tapped", "tap CardManagement_Tapped", "tap ActivationCard_Tapped");
             Assert.Contains("== ActivationCard", form);
             Assert.Contains("entry CardName []: بطاقة النخلة المحلية", form);
             ConfirmWithTheSentCode(app, bank, "0912345678");
@@ -63,9 +62,8 @@ namespace BrabeTia.Tests
         public void PausingATravelCardSendsTheChosenReason()
         {
             using var bank = new BankRun();
-            using var app = new AppSession();
-            app.SignIn("0912345678", "Ahmed2024");
-            var form = app.Do("answer موافق", "tap Travel_Tapped", "tap CardManagement_Tapped", "tap PauseCard_Tapped");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
+            var form = app.Do("tap Travel_Tapped", "tap CardManagement_Tapped", "tap PauseCard_Tapped");
             Assert.Contains("entry CardName []: بطاقة فيزا السياحية", form);
             Assert.Contains("picker ReasonID: فقدان البطاقة | سرقة البطاقة | الاشتباه في عملية احتيال = -", form);
             app.Do("pick ReasonID 1");
@@ -81,9 +79,8 @@ namespace BrabeTia.Tests
         public void StoppingATadawulCardSendsTheChosenReason()
         {
             using var bank = new BankRun();
-            using var app = new AppSession();
-            app.SignIn("0912345678", "Ahmed2024");
-            var form = app.Do("answer موافق", "tap Tadawul_Tapped", "tap CardManagement_Tapped", "tap StopCard_Tapped");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
+            var form = app.Do("tap Tadawul_Tapped", "tap CardManagement_Tapped", "tap StopCard_Tapped");
             Assert.Contains("entry CardName []: بطاقة تداول", form);
             app.Do("pick ReasonID 2");
             ConfirmWithTheSentCode(app, bank, "0912345678");
@@ -98,9 +95,8 @@ namespace BrabeTia.Tests
         public void NothingIsSentWithoutAReasonAndTheCodeTheBankSent()
         {
             using var bank = new BankRun();
-            using var app = new AppSession();
-            app.SignIn("0912345678", "Ahmed2024");
-            app.Do("answer موافق", "tap Local_Tapped", "tap CardManagement_Tapped", "tap PauseCard_Tapped");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
+            app.Do("tap Local_Tapped", "tap CardManagement_Tapped", "tap PauseCard_Tapped");
             Assert.Contains(NoReason, app.Do("tap Button_Clicked"));
             app.Do("answer موافق", "back", "tap StopCard_Tapped");
             Assert.Contains(NoReason, app.Do("tap Button_Clicked"));
@@ -121,9 +117,8 @@ namespace BrabeTia.Tests
         public void ACustomerWithoutACardOfTheTypeIsRefused()
         {
             using var bank = new BankRun();
-            using var app = new AppSession();
-            app.SignIn("0923456789", "Salem2024");
-            Assert.Contains(NoCard, app.Do("answer موافق", "tap Local_Tapped", "tap CardManagement_Tapped", "tap ActivationCard_Tapped"));
+            using var app = AppSession.SignedIn("0923456789", "Salem2024");
+            Assert.Contains(NoCard, app.Do("tap Local_Tapped", "tap CardManagement_Tapped", "tap ActivationCard_Tapped"));
             Assert.Contains(NoCard, app.Do("answer موافق", "back", "back", "tap Travel_Tapped", "tap CardManagement_Tapped", "tap PauseCard_Tapped"));
             Assert.Contains(NoCard, app.Do("answer موافق", "back", "back", "tap Tadawul_Tapped", "tap CardManagement_Tapped", "tap StopCard_Tapped"));
         }
@@ -132,9 +127,8 @@ namespace BrabeTia.Tests
         public void APendingRequestRefusesEveryNewOneForTheCard()
         {
             using var bank = new BankRun();
-            using var app = new AppSession();
-            app.SignIn("0916000000", "Khaled2024");
-            Assert.Contains(PendingAlready, app.Do("answer موافق", "tap Local_Tapped", "tap CardManagement_Tapped", "tap ActivationCard_Tapped"));
+            using var app = AppSession.SignedIn("0916000000", "Khaled2024");
+            Assert.Contains(PendingAlready, app.Do("tap Local_Tapped", "tap CardManagement_Tapped", "tap ActivationCard_Tapped"));
             Assert.Contains(PendingAlready, app.Do("answer موافق", "tap PauseCard_Tapped"));
             var screen = app.Do("answer موافق", "tap StopCard_Tapped");
             Assert.Contains(PendingAlready, screen);

@@ -52,9 +52,8 @@ namespace BrabeTia.Tests
         public void PasswordChangedFromTheMenuSignsIn()
         {
             using var bank = new BankRun();
-            using var app = new AppSession();
-            app.SignIn("0912345678", "Ahmed2024");
-            app.Do("answer موافق", "tap ManuBotton_Clicked", "tap تغيير كلمة المرور");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
+            app.Do("tap ManuBotton_Clicked", "tap تغيير كلمة المرور");
             Assert.Contains("== ResetPassword", app.Screen);
             app.Do("type OldPassword Ahmed2024", "type NewPassword Ahmed2025", "type ConfirmnewPassword Ahmed2025");
             Assert.Contains(Changed, app.Do("tap Reset_Clicked"));
@@ -85,9 +84,8 @@ namespace BrabeTia.Tests
         public void MenuOpensHomeChangePasswordAboutAndLogOut()
         {
             using var bank = new BankRun();
-            using var app = new AppSession();
-            app.SignIn("0912345678", "Ahmed2024");
-            var menu = app.Do("answer موافق", "tap ManuBotton_Clicked");
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
+            var menu = app.Do("tap ManuBotton_Clicked");
             Assert.Contains("== MasterMenu", menu);
             var about = app.Do("tap حول التطبيق");
             Assert.Contains("== About", about);
@@ -105,9 +103,8 @@ namespace BrabeTia.Tests
         public void HeaderButtonsCloseGoHomeAndBack()
         {
             using var bank = new BankRun();
-            using var app = new AppSession();
-            app.SignIn("0912345678", "Ahmed2024");
-            Assert.Contains("== CardLocal", app.Do("answer موافق", "tap Local_Tapped"));
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
+            Assert.Contains("== CardLocal", app.Do("tap Local_Tapped"));
             var back = app.Do("tap backBottonCards_Clicked");
             Assert.Contains("== Home", back);
             Assert.DoesNotContain("alert:", back);
