@@ -37,13 +37,13 @@ namespace BrabeTia.View.ZenriliaMa3ak {
             NearestPoint.Text = "";
             FirstGuarantyName.Text = "";
             FirstGuarantyAccountNumber.Text = "";
-            // Setting RadioLocal here can raise RadioLocal_CheckedChanged, which shows the card
-            // section, so the three hide lines must stay after it or the card fields reappear on
-            // the cleared form.
+            cardNoPhone.Text = "";
+            // Setting RadioLocal here raises RadioLocal_CheckedChanged only when another method
+            // was selected, so the card section is shown here too for the local card.
             RadioLocal.IsChecked = true;
-            HasCard.IsVisible = false;
-            cardNoLabel.IsVisible = false;
-            cardNoPhone.IsVisible = false;
+            HasCard.IsVisible = true;
+            cardNoLabel.IsVisible = true;
+            cardNoPhone.IsVisible = true;
             Amount.Text = "";
         }
         #endregion
