@@ -28,11 +28,12 @@ namespace BrabeTia.View.Miza
         }
 
         /// <summary>
-        /// Fires for both checking and unchecking, so it can also run when the other button is
-        /// selected; the other handler runs as well and the final state depends on event order.
+        /// Fires for both checking and unchecking; only the checking restores the stored phone,
+        /// so selecting the other button leaves the phone to its own handler.
         /// </summary>
         private void RadioNCustomer_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value) return;
             PhoneNumber.Text = User.Login.Phonec;
             PhoneNumber.IsReadOnly = true;
         }
@@ -42,6 +43,7 @@ namespace BrabeTia.View.Miza
         /// </summary>
         private void RadioNOther_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value) return;
             PhoneNumber.Text = "";
             PhoneNumber.IsReadOnly = false;
         }
