@@ -41,6 +41,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
         /// </summary>
         private void RadioLocal_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value) return;
             cardNoLabel.Text = "رقم البطاقة";
             cardNoLabel.IsVisible = true;
             cardNoPhone.IsVisible = true;
@@ -64,13 +65,15 @@ namespace BrabeTia.View.ZenriliaMa3ak
         }
 
         /// <summary>
-        /// Tadawul hides the number field and sets type ID 9. The number text is left as typed, and
-        /// it is still copied into cardNo below.
+        /// Tadawul hides the number field, clears it so no number typed for another method is sent
+        /// as cardNo, and sets type ID 9.
         /// </summary>
         private void RadioTadawl_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value) return;
             cardNoLabel.IsVisible = false;
             cardNoPhone.IsVisible = false;
+            cardNoPhone.Text = "";
             IssueCardTypeID = 9;
             if (ZenriliaMa3ak.HasTadawulCard==0)
             {
@@ -93,6 +96,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
         /// </summary>
         private void RadioMiza_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value) return;
             cardNoLabel.Text = "رقم الموبايل";
             cardNoLabel.IsVisible = true;
             cardNoPhone.IsVisible = true;
