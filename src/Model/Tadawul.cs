@@ -167,7 +167,7 @@ namespace BrabeTia.Model
                     {
                         var worstStock = JsonConvert.DeserializeObject<List<TadawulRecharge_Check>>(JsonResult);
 
-                        if (worstStock.Count == 0)
+                        if (worstStock == null || worstStock.Count == 0)
                         {
                             // "OK1" is kept apart from "OK" so a screen can tell that this check
                             // passed and not one of the others.
