@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace BrabeTia.Tests
@@ -162,6 +165,37 @@ namespace BrabeTia.Tests
             Assert.Contains(libyansOnly, app.Do("tap NewVisaCard_Tapped"));
             app.Do("answer " + Ok);
             Assert.Contains(libyansOnly, app.Do("tap rechargeVisaCard_Tapped"));
+        }
+
+        [Fact]
+        public void LostFamilyCardIsRefusedWithoutANationalIdOnEveryTap()
+        {
+            // Salem, who has no national ID, holds a family card here.
+            var seed = Seed(new JsonObject { ["ID"] = 700, ["CustomerID"] = 2, ["CardTypeID"] = 3, ["Kind"] = "issue", ["Status"] = 2, ["CardNo"] = "2233" });
+            try
+            {
+                using var bank = new BankRun(seed);
+                using var app = AppSession.SignedIn(Salem, SalemPw);
+                app.Do("tap family_Tapped");
+                for (var tap = 0; tap < 2; tap++)
+                {
+                    app.Do("tap lostFamilyCard_Tapped");
+                    app.Alert("هذه الخدمة متوفرة لحاملي الجنسية الليبية فقط");
+                    Assert.Equal("CardFamily", Page(app.Screen));
+                }
+            }
+            finally { File.Delete(seed); }
+        }
+
+        // A copy of the bank's seed data with a request added, in a temporary file.
+        static string Seed(JsonObject request)
+        {
+            var root = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "BankServerData", "seed.json")),
+                null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
+            root["Requests"].AsArray().Add(request);
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, root.ToJsonString());
+            return file;
         }
 
         [Fact]

@@ -365,16 +365,13 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return;
                 }
-                // A null Login.NIDc blocks the replacement. Setting it to the text "null"
-                // afterwards makes this check pass on the next tap unless something else resets
-                // the field.
+                // A null Login.NIDc blocks the replacement, on every tap.
                 if (Login.NIDc == null)
                 {
                     if (_istapped)
                     { return; }
                     _istapped = true;
                     await DisplayAlert("", "هذه الخدمة متوفرة لحاملي الجنسية الليبية فقط", "موافق");
-                    Login.NIDc = "null";
                     _istapped = false;
                     return;
                 }
