@@ -194,10 +194,9 @@ namespace BrabeTia.Model
                         }
 
             
-                        // The ID comes from the first record as the service returned it; the
-                        // ReplaySatus check above only requires that some record in the list has
-                        // status 2.
-                        View.CardLocal.RechargeCardLocal.CardIssuanceID = CardIssuanceBYID[0].CardIssuanceID;
+                        // The ID comes from the first record with ReplaySatus 2, in the order the
+                        // service returned them.
+                        View.CardLocal.RechargeCardLocal.CardIssuanceID = CardIssuanceBYID.Find(x => x.ReplaySatus == 2).CardIssuanceID;
                     
                     
 
