@@ -134,8 +134,8 @@ namespace BrabeTia.Model
 
 
         /// <summary>
-        /// Expects the body to be a bare integer; a non-numeric body makes int.Parse throw, which
-        /// the empty catch swallows, leaving Login.errCh and Login.CradCheck unchanged.
+        /// Expects the body to be a bare integer; a non-numeric body makes int.Parse throw, and
+        /// like any other exception sets Login.errCh to 0, leaving Login.CradCheck unchanged.
         /// </summary>
         public static async Task CradIssuanceCheck(string cards)
         {
@@ -174,11 +174,12 @@ namespace BrabeTia.Model
             }
             catch (Exception)
             {
+                Login.errCh = 0;
             }
         }
         /// <summary>
-        /// Sets errCh to 100 with CradCheck from the first row, 1 when the body is "1", or 2 on a
-        /// non-success status; an empty list or an exception leaves errCh unchanged.
+        /// Sets errCh to 100 with CradCheck from the first row, 1 when the body is "1", 2 on a
+        /// non-success status, or 0 on any exception; an empty list leaves errCh unchanged.
         /// </summary>
         public static async Task RechargeCradCheck(string cards)
         {
@@ -210,7 +211,7 @@ namespace BrabeTia.Model
                         if (rechCheck.Count != 0)
                         {
                             // CardTypeState is converted through ToString and int.Parse, so a null
-                            // or non-integer value throws into the empty catch.
+                            // or non-integer value throws into the catch.
                             Login.CradCheck = int.Parse(rechCheck[0].CardTypeState.ToString());
                             Login.errCh = 100;
 
@@ -228,6 +229,7 @@ namespace BrabeTia.Model
             }
             catch (Exception)
             {
+                Login.errCh = 0;
             }
         }
 
