@@ -89,6 +89,7 @@ namespace BrabeTia.Model
                             if (RechargeVisaChecks[0].chkIssuance == 0)
                             {
                                 Login.error = "-4T";
+                                return;
                             }
                             if (RechargeVisaChecks[0].chkRecharge != 0)
                             {
@@ -139,6 +140,7 @@ namespace BrabeTia.Model
                             if (RechargeCardVisaChecks[0].chkIssuance == 0)
                             {
                                 Login.error = "-4";
+                                return;
                             }
                             if (RechargeCardVisaChecks[0].chkRecharge != 0)
                             {
@@ -183,7 +185,7 @@ namespace BrabeTia.Model
                     if (req != "1")
                     {
                         List<VisaCardIssuance_Check> VisaCardIssuanceChecks = JsonConvert.DeserializeObject<List<VisaCardIssuance_Check>>(req);
-                        if (VisaCardIssuanceChecks.Count != 0)
+                        if (VisaCardIssuanceChecks != null)
                         {
                             VisaIssuanceCheck = VisaCardIssuanceChecks;
                             if (VisaIssuanceCheck.Count != 0)
