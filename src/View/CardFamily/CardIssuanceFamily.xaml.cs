@@ -37,7 +37,7 @@ namespace BrabeTia.View.CardFamily
             {
 
                 await DisplayAlert("", "يجب ادخال عدد افراد الاسرة من الموقع الالكتروني", "موافق");
-
+                return;
             }
             if (Model.NetworkCheck.IsInternet())
             {
