@@ -294,7 +294,7 @@ namespace BrabeTia.View.CardTravel
                 if (_istapped2)
                     return;
                 _istapped2 = true;
-                await DisplayAlert("", "لا يمكنك طلب شحن بطاقة لأنه ليس لديك بطاقة مسبقا !", "موافق");
+                await DisplayAlert("", "لا يمكنك طلب إصدار بطاقة بديلة لأنه ليس لديك بطاقة مسبقا !", "موافق");
                 View.User.Login.error = "null";
                 _istapped2 = false;
                 return;
