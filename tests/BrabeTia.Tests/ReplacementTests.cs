@@ -63,5 +63,20 @@ namespace BrabeTia.Tests
             app.Do("answer " + Ok, "back", "tap family_Tapped");
             Assert.Contains(noCard, app.Do("tap lostFamilyCard_Tapped"));
         }
+
+        [Fact]
+        public void ReplacementRefusedByTheBankShowsTheError()
+        {
+            AppSession app;
+            using (new BankRun())
+            {
+                app = AppSession.SignedIn(Ahmed, AhmedPw);
+                app.Do("tap Local_Tapped", "tap lostLocalCard_Tapped", "pick ReasonTXT 0", "type NotesTXT فقدت البطاقة");
+            }
+            // A bank started anew refuses the session's token, and so the request.
+            using (app)
+            using (new BankRun())
+                Assert.Contains("alert: خطاء في العملية", app.Do("tap Button_Clicked"));
+        }
     }
 }

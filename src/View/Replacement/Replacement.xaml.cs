@@ -224,6 +224,8 @@ namespace BrabeTia.View.Replacement
                 if (NetworkCheck.IsInternet())
                 {
                     UserDialogs.Instance.ShowLoading(" جاري طلب بدل فاقد ");
+                    OK = "";
+                    err = 0;
                     // Checked again right before sending so that a pending or in-progress request
                     // ("-2T") blocks a duplicate; the flag is reset to "null" so a later attempt
                     // is not blocked by a stale value.
@@ -244,10 +246,9 @@ namespace BrabeTia.View.Replacement
                     if (Login.OK == "OK")
                     {
                         await ReplacementInsertPost();
-                        UserDialogs.Instance.HideLoading();
                     }
-                    // OK is a page field set only by a successful insert and never cleared, so a
-                    // later tap on the same page takes this branch again after a new insert.
+                    UserDialogs.Instance.HideLoading();
+                    // OK and err are cleared above, so they hold only this tap's insert result.
                     if (OK == "OK")
                     {
                         if (_istapped)
@@ -257,10 +258,9 @@ namespace BrabeTia.View.Replacement
                         await this.Navigation.PushModalAsync(new Home());
                         _istapped = false;
                     }
-                    // Only err 4 (an exception during the insert) shows an error; server replies
-                    // other than "1" (err 2) and non-success status codes (err 3) finish with no
-                    // message.
-                    if (err == 4)
+                    // A server reply other than "1" (err 2), a non-success status code (err 3) and
+                    // an exception during the insert (err 4) all show the error.
+                    if (err > 1)
                     {
                         if (_istapped)
                             return;
@@ -288,6 +288,7 @@ namespace BrabeTia.View.Replacement
                 // The exception text is discarded; every failure in this handler ends in the same
                 // field-check alert.
                 p.ToString();
+                UserDialogs.Instance.HideLoading();
                 if (_istapped)
                     return;
                 _istapped = true;
