@@ -200,5 +200,16 @@ namespace BrabeTia.Tests
             app.Do("tap Travel_Tapped");
             Assert.Contains("alert: لقد قمت بإستنفاذ الحد الأقصى لشحن البطاقة خلال هذه السنة", app.Do("tap rechargeVisaCard_Tapped"));
         }
+
+        [Fact]
+        public void RequestListOpensWhenTheBankIsLost()
+        {
+            using var bank = new BankRun();
+            using var app = AppSession.SignedIn(Ahmed, AhmedPw);
+            bank.Dispose();
+            // The hub loads its request list as it opens.
+            Assert.DoesNotContain("exception:", app.Do("tap Travel_Tapped"));
+            Assert.Equal("Request", Page(app.Do("tap requestCard_Tapped")));
+        }
     }
 }

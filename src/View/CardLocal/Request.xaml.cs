@@ -42,7 +42,11 @@ namespace BrabeTia.View.CardLocal
         public async void RefreshData()
         {
             UserDialogs.Instance.ShowLoading(" جاري تحديث القائمة ");
-            await GetCustomerListCard();
+            try
+            {
+                await GetCustomerListCard();
+            }
+            catch (Exception) { }
             UserDialogs.Instance.HideLoading();
         }
         private async Task GetCustomerListCard()

@@ -39,13 +39,17 @@ namespace BrabeTia.View.Request
             FrameList.HeightRequest = Height;
         }
         /// <summary>
-        /// Exceptions thrown by the awaited call propagate out of this async void method and do not
-        /// reach any caller.
+        /// A failure of the awaited call, such as a lost connection, is caught here: the list keeps
+        /// whatever it showed before and the loading dialog is hidden.
         /// </summary>
         public async void RefreshData()
         {
             UserDialogs.Instance.ShowLoading(" جاري تحديث القائمة ");
-            await GetCustomerListCard();
+            try
+            {
+                await GetCustomerListCard();
+            }
+            catch (Exception) { }
             UserDialogs.Instance.HideLoading();
 
         }
