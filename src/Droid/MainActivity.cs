@@ -34,6 +34,7 @@ namespace BrabeTia.Droid
             ToolbarResource = Resource.Layout.Toolbar;
 
             base.OnCreate(bundle);
+            instance = this;
             SetTheme(Resource.Style.MainTheme);
             Window.RequestFeature(WindowFeatures.Action|WindowFeatures.Menu);
             // Forms must be initialised before the Popup and Material plugins and before
