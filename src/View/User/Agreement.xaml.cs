@@ -206,10 +206,10 @@ namespace BrabeTia.View.User
                 if (cardTypeID == 3 && operation == 1)
                 {
                     await PostOperation(new Uri(Setting.Url + "/CardIssuanceFamily"), familyissuance);
-                    // PostOperation sets ms. The value "1" stands for a non-success HTTP status.
-                    // The other two values are fixed texts that map to the server bodies "1" and
-                    // "2". Any other body leaves ms as it was: null on the first tap, or the
-                    // previous result. In that case no branch matches and the popup stays open.
+                    // PostOperation sets ms. The value "1" stands for a non-success HTTP status
+                    // or a request that failed. The other two values are fixed texts that map to
+                    // the server bodies "1" and "2". Any other body leaves ms null. In that case
+                    // no branch matches and the popup stays open.
                     if (ms == "1")
                     {
                         await DisplayAlert("", "يرجى التحقق من الاتصال بالانترنت", "موافق");
@@ -552,29 +552,39 @@ namespace BrabeTia.View.User
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Setting.accesstoken);
             var json = JsonConvert.SerializeObject(xx);
             var content = new StringContent(json, Encoding.UTF8, "application/json");
-            // ConfigureAwait(false) lets the rest of this method, including the writes to ms, run
-            // off the UI thread. The caller's await has no ConfigureAwait, so it resumes on its
-            // own context before it touches UI or ms.
-            var response = await httpClient.PostAsync(uri, content).ConfigureAwait(false);
-            // Only a 2xx status reads the body. Any other status sets ms to "1", which the caller
-            // treats as a connection problem.
-            if (response.IsSuccessStatusCode)
+            // The previous tap's result is cleared, so only this request's outcome is read.
+            ms = null;
+            try
             {
-                string r = await response.Content.ReadAsStringAsync();
-                // The body is compared as raw text, so "1" must arrive exactly, with no quotes or
-                // whitespace. For example, a JSON-quoted "\"1\"" would match neither case and
-                // leave ms unchanged.
-                if (r == "1")
+                // ConfigureAwait(false) lets the rest of this method, including the writes to ms, run
+                // off the UI thread. The caller's await has no ConfigureAwait, so it resumes on its
+                // own context before it touches UI or ms.
+                var response = await httpClient.PostAsync(uri, content).ConfigureAwait(false);
+                // Only a 2xx status reads the body. Any other status sets ms to "1", which the caller
+                // treats as a connection problem.
+                if (response.IsSuccessStatusCode)
                 {
-                    ms = "تم ارسال طلب اصدار البطاقة بنجاح";
+                    string r = await response.Content.ReadAsStringAsync();
+                    // The body is compared as raw text, so "1" must arrive exactly, with no quotes or
+                    // whitespace. For example, a JSON-quoted "\"1\"" would match neither case and
+                    // leave ms null.
+                    if (r == "1")
+                    {
+                        ms = "تم ارسال طلب اصدار البطاقة بنجاح";
+                    }
+                    else if (r == "2")
+                    {
+                        ms = "لقد تم الطلب مسبقا!";
+                    }
                 }
-                else if (r == "2")
+                else
                 {
-                    ms = "لقد تم الطلب مسبقا!";
+                    ms = "1";
                 }
             }
-            else
+            catch (Exception)
             {
+                // A dropped connection or a timeout is a connection problem too.
                 ms = "1";
             }
 
