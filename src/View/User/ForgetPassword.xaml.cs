@@ -15,7 +15,7 @@ namespace BrabeTia.View.User
     {
         /// <summary>
         /// Outcome of the last GetResetToPhone call: 1 means the password was sent, 0 means the
-        /// data was rejected, 3 means a non-success HTTP status. It is kept between attempts.
+        /// data was rejected, 3 means a non-success HTTP status. Each call starts it at 0.
         /// </summary>
         private int Flag;
         /// <summary>
@@ -94,9 +94,9 @@ namespace BrabeTia.View.User
                                 return;
                             _istapped = true;
                             await DisplayAlert("", "تم ارسال كلمة المرور الى رقم هاتفك", "موافق");
-                            // The guard is cleared only after the login page is pushed, so taps
+                            // The guard is cleared only after the login page is shown, so taps
                             // during navigation are ignored.
-                            await Navigation.PushModalAsync(new Login());
+                            Application.Current.MainPage = new Login();
                             _istapped = false;
                             return;
                         }
@@ -117,6 +117,7 @@ namespace BrabeTia.View.User
             }
             catch (Exception ex)
             {
+                await DisplayAlert("", "يرجى التحقق من الاتصال بالانترنت", "موافق");
             }
         }
         /// <summary>
@@ -125,6 +126,7 @@ namespace BrabeTia.View.User
         /// </summary>
         private async Task GetResetToPhone()
         {
+            Flag = 0;
             HttpClient client = new HttpClient();
             CustomerSelectBYphone customerSelectBYphone = new CustomerSelectBYphone();
             customerSelectBYphone.Phone = PhoneTxt.Text;
@@ -140,7 +142,7 @@ namespace BrabeTia.View.User
 
                 var content = response.Content;
                 var json = await content.ReadAsStringAsync();
-                // The body is compared as exact text, and any other reply leaves Flag unchanged.
+                // The body is compared as exact text, and any other reply leaves Flag 0.
                 if (json == "1")
                 {
                     Flag = 1;

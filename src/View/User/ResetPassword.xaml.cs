@@ -47,7 +47,7 @@ namespace BrabeTia.View.User
                     _istapped = false;
                     return;
                 }
-                if (NewPassword.Text.ToString().Length < 6)
+                if ((NewPassword.Text ?? "").Length < 6)
                 {
                     if (_istapped) return;
                     _istapped = true;
@@ -84,7 +84,14 @@ namespace BrabeTia.View.User
                             if (_istapped) return;
                             _istapped = true;
                             await DisplayAlert("", "تم تغيير كلمة المرور بنجاح", "موافق");
-                            await Navigation.PushModalAsync(new Login());
+                            Application.Current.MainPage = new Login();
+                            _istapped = false;
+                        }
+                        else
+                        {
+                            if (_istapped) return;
+                            _istapped = true;
+                            await DisplayAlert("", "خطاء في العملية", "موافق");
                             _istapped = false;
                         }
                     }
@@ -99,7 +106,7 @@ namespace BrabeTia.View.User
                     return;
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { await DisplayAlert("", "يرجى التحقق من الاتصال بالانترنت", "موافق"); }
         }
         private async System.Threading.Tasks.Task GetReset()
         {
