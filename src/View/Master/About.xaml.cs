@@ -24,18 +24,24 @@ namespace BrabeTia.View.Master
         }
         public async void ApiMessage()
         {
-            await GetApiMessage();
-            // Only the entry at index 2 is read. With fewer than three entries this throws an
-            // IndexOutOfRangeException, and a null response body leaves the list null.
-            if (ItemsMessage[2].VersionNumber == "about")
+            try
             {
-                // The text is shown only when the entry's flag equals 2. Otherwise the label stays
-                // empty.
-                if (ItemsMessage[2].flag == 2)
+                await GetApiMessage();
+                // Only the entry at index 2 is read. A failed load, a null response body or fewer
+                // than three entries leave the label empty.
+                if (ItemsMessage[2].VersionNumber == "about")
                 {
-                    AboutApp.Text = ItemsMessage[2].message;
+                    // The text is shown only when the entry's flag equals 2. Otherwise the label stays
+                    // empty.
+                    if (ItemsMessage[2].flag == 2)
+                    {
+                        AboutApp.Text = ItemsMessage[2].message;
               
+                    }
                 }
+            }
+            catch (Exception)
+            {
             }
         }
         private async System.Threading.Tasks.Task GetApiMessage()

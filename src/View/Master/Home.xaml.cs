@@ -45,26 +45,32 @@ namespace BrabeTia.View.Master
         [Obsolete]
         public async void ApiMessage()
         {
-            // The notices must be loaded before they are indexed. The server list needs at least
-            // two entries, because items 0 and 1 are both read.
-            await GetApiMessage();
-            var appVersion = VersionTracking.CurrentVersion;
-
-            // This is an exact string comparison with the installed version, so "1.0" and "1.0.0"
-            // count as different and force the update.
-            if (ItemsMessage[0].id == 1 && ItemsMessage[0].flag == 1 && ItemsMessage[0].VersionName != appVersion)
+            try
             {
-                string Msg = ItemsMessage[0].message;
-                await DisplayAlert("", Msg, "موافق");
-                Device.OpenUri(new Uri("market://details?id=com.wahabank.brabetia"));
-                DependencyService.Get<IAndroidMethods>().CloseApp();
-                return;
+                // The notices must be loaded before they are indexed. Items 0 and 1 are both read;
+                // a failed load or a missing item ends the check, and Home stays without a notice.
+                await GetApiMessage();
+                var appVersion = VersionTracking.CurrentVersion;
 
+                // This is an exact string comparison with the installed version, so "1.0" and "1.0.0"
+                // count as different and force the update.
+                if (ItemsMessage[0].id == 1 && ItemsMessage[0].flag == 1 && ItemsMessage[0].VersionName != appVersion)
+                {
+                    string Msg = ItemsMessage[0].message;
+                    await DisplayAlert("", Msg, "موافق");
+                    Device.OpenUri(new Uri("market://details?id=com.wahabank.brabetia"));
+                    DependencyService.Get<IAndroidMethods>().CloseApp();
+                    return;
+
+                }
+                if (ItemsMessage[1].flag == 1)
+                {
+                    string Msg = ItemsMessage[1].message;
+                    await DisplayAlert("", Msg, "موافق");
+                }
             }
-            if (ItemsMessage[1].flag == 1)
+            catch (Exception)
             {
-                string Msg = ItemsMessage[1].message;
-                await DisplayAlert("", Msg, "موافق");
             }
         }
         private async Task GetApiMessage()
@@ -92,7 +98,13 @@ namespace BrabeTia.View.Master
         }
         public async void RefreshData()
         {
-            await GetCustomerListCard();
+            try
+            {
+                await GetCustomerListCard();
+            }
+            catch (Exception)
+            {
+            }
 
         }
         private async Task GetCustomerListCard()
