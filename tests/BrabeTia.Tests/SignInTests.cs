@@ -12,6 +12,7 @@ namespace BrabeTia.Tests
         const string Notice = "alert: خدمات البطاقات متاحة عبر التطبيق على مدار الساعة [موافق]";
         const string Changed = "alert: تم تغيير كلمة المرور بنجاح [موافق]";
         const string WeakPassword = "alert: كلمة المرور يجب ان تكون اطول من خمسة خانات وتحتوي على حروف وارقام [موافق]";
+        const string NoConnection = "alert: يرجى التحقق من الاتصال بالانترنت [موافق]";
 
         // ---- the jobs ----
 
@@ -151,6 +152,8 @@ namespace BrabeTia.Tests
                 return screen;
             }
 
+            Assert.Contains(WeakPassword, app.Do("type OldPassword Start123", "tap Reset_Clicked"));
+            app.Do("answer موافق");
             Assert.Contains("alert: كلمة المرور غير مطابقة [موافق]", Try("Start123", "Mariam99", "Mariam98"));
             Assert.Contains("alert: كلمة المرورالحالية غير صحيحة [موافق]", Try("Start124", "Mariam99", "Mariam99"));
             Assert.Contains("alert: كلمة المرور الجديد يجب ان تختلف عن الحالية [موافق]", Try("Start123", "Start123", "Start123"));
@@ -184,6 +187,45 @@ namespace BrabeTia.Tests
                 Assert.Contains("== Home", home);
                 Assert.DoesNotContain("alert:", home);
                 Assert.DoesNotContain("opened:", home);
+            }
+            finally { File.Delete(seed); }
+        }
+
+        // With the bank gone, a request sent from the Agreement popup, a change and a reset of the
+        // password each tell the customer to check the connection; the popup takes the next tap.
+        [Fact]
+        public void ALostConnectionIsReported()
+        {
+            using var bank = new BankRun();
+            using var app = AppSession.SignedIn("0923456789", "Salem2024");
+            app.Do("tap Local_Tapped", "tap newLocalCard_Tapped", "tap Button_Clicked");
+            bank.Dispose();
+            Assert.Contains(NoConnection, app.Do("tap Agreement_Clicked"));
+            Assert.Contains(NoConnection, app.Do("answer موافق", "tap Agreement_Clicked"));
+            var home = app.Do("answer موافق", "tap NoAgreement_Clicked", "tap homeBotton_Clicked");
+            Assert.Contains("== Home", home);
+            Assert.DoesNotContain("exception:", home);
+            app.Do("tap ManuBotton_Clicked", "tap تغيير كلمة المرور");
+            Assert.Contains(NoConnection, app.Do("type OldPassword Salem2024", "type NewPassword Salem2025", "type ConfirmnewPassword Salem2025", "tap Reset_Clicked"));
+            app.Do("answer موافق", "tap backBotton_Clicked", "tap ManuBotton_Clicked", "tap تسجيل خروج", "tap ForgetPasswrd");
+            Assert.Contains(NoConnection, app.Do("type PhoneTxt 0914000000", "type NIDTxt 219880040040", "type AccountNumTxt 400040", "tap Reset_Clicked"));
+        }
+
+        // Home and About open without the notices they read when the bank holds the update notice alone.
+        [Fact]
+        public void HomeAndAboutOpenWithTheUpdateNoticeAlone()
+        {
+            var seed = Seed(notices => { notices.RemoveAt(2); notices.RemoveAt(1); });
+            try
+            {
+                using var bank = new BankRun(seed);
+                using var app = new AppSession();
+                var home = app.SignIn("0912345678", "Ahmed2024");
+                Assert.Contains("label: أحمد محمد الترهوني", home);
+                Assert.DoesNotContain("exception:", home);
+                var about = app.Do("tap ManuBotton_Clicked", "tap حول التطبيق");
+                Assert.Contains("== About", about);
+                Assert.DoesNotContain("exception:", about);
             }
             finally { File.Delete(seed); }
         }
