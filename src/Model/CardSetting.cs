@@ -175,6 +175,7 @@ namespace BrabeTia.Model
             catch (Exception e)
             {
                 Login.errCh = 0;
+                Login.error = "error";
             }
         }
 

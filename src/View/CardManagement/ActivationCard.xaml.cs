@@ -74,9 +74,10 @@ namespace BrabeTia.View.CardManagement
         {
             if (NetworkCheck.IsInternet())
             {
+                User.Login.error = "";
                 await CardSetting.CardManagementCheck(CardManagement.CardTypeID);
-                // "-2T" from CardManagementCheck means a request is already pending; the error is
-                // reset so a later check does not see it again.
+                // "-2T" from CardManagementCheck means a request is already pending, "error" that
+                // the check failed; the error is reset so a later check does not see it again.
                 if(User.Login.error == "-2T")
                 {
                     if (_istapped)
@@ -84,6 +85,20 @@ namespace BrabeTia.View.CardManagement
                     _istapped = true;
 
                     await DisplayAlert("", "لديك طلب مسبقا قيد الإنتظار او تحت الإجراء" , "موافق");
+
+                    User.Login.error = "null";
+
+                    _istapped = false;
+
+                    return;
+                }
+                if (User.Login.error == "error")
+                {
+                    if (_istapped)
+                        return;
+                    _istapped = true;
+
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
 
                     User.Login.error = "null";
 

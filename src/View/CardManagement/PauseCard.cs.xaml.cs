@@ -135,6 +135,7 @@ namespace BrabeTia.View.CardManagement
                     _istapped = false;
                     return;
                 }
+                Login.error = "";
                 await CardSetting.CardManagementCheck(CardManagement.CardTypeID);
                 if (Login.error == "-2T")
                 {
@@ -144,6 +145,16 @@ namespace BrabeTia.View.CardManagement
                     await DisplayAlert("", "لديك طلب مسبقا قيد الإنتظار او تحت الإجراء", "موافق");
                     // Resets the shared error to the text "null" so a later check on this or
                     // another page does not see a stale "-2T".
+                    Login.error = "null";
+                    _istapped = false;
+                    return;
+                }
+                if (Login.error == "error")
+                {
+                    if (_istapped)
+                        return;
+                    _istapped = true;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
                     Login.error = "null";
                     _istapped = false;
                     return;

@@ -122,12 +122,22 @@ namespace BrabeTia.View.CardManagement
                     return;
                 }
 
+                View.User.Login.error = "";
                 await CardSetting.CardManagementCheck(CardManagement.CardTypeID);
                 if (View.User.Login.error == "-2T")
                 {
                     if (_istapped) return;
                     _istapped = true;
                     await DisplayAlert("", "لديك طلب مسبقا قيد الإنتظار او تحت الإجراء", "موافق");
+                    View.User.Login.error = "null";
+                    _istapped = false;
+                    return;
+                }
+                if (View.User.Login.error == "error")
+                {
+                    if (_istapped) return;
+                    _istapped = true;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
                     View.User.Login.error = "null";
                     _istapped = false;
                     return;
