@@ -134,5 +134,25 @@ namespace BrabeTia.Tests
             Assert.Contains(PendingAlready, screen);
             Assert.Contains("== CardManagement", screen);
         }
+
+        [Fact]
+        public void ALostConnectionShowsTheErrorAndNeverTheSentMessage()
+        {
+            using var bank = new BankRun();
+            using var app = AppSession.SignedIn("0912345678", "Ahmed2024");
+            app.Do("tap Local_Tapped", "tap CardManagement_Tapped", "tap PauseCard_Tapped", "pick ReasonID 0");
+            Assert.Contains("== SMSVerification", app.Do("tap Button_Clicked"));
+            var code = bank.LastSms("0912345678");
+            bank.Dispose();
+
+            // The request is not saved: the code popup stays, with the error.
+            var screen = app.Do("type secretNumber " + code, "tap Agreement_Clicked");
+            Assert.DoesNotContain(Sent, screen);
+            Assert.Contains("== SMSVerification", screen);
+            app.Alert("خطاء في العملية");
+            // The pending check fails too: no code is asked for.
+            Assert.Contains("== PauseCard", app.Do("tap NoAgreement_Clicked", "tap Button_Clicked"));
+            Assert.Contains("== PauseCard", app.Alert("خطاء في العملية"));
+        }
     }
 }

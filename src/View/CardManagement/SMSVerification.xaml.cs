@@ -45,6 +45,7 @@ namespace BrabeTia.View.CardManagement
 
                 }
                 var uri = new Uri(Setting.Url+ "/CardManagementInsert");//This url is for sending the card request to the server
+                View.User.Login.OK = "";//still "OK" from the SMS step; only a saved request sets it again
                 try
                 {
                     var client = new System.Net.Http.HttpClient
@@ -109,6 +110,16 @@ namespace BrabeTia.View.CardManagement
                      Application.Current.MainPage = new View.Master.MasterDetailPage1();
                     _istapped = false;
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true); // to hide this popup page
+                }
+                else
+                {
+                    if (_istapped)
+                    {
+                        return;
+                    }
+                    _istapped = true;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
+                    _istapped = false;
                 }
                
 
