@@ -111,8 +111,9 @@ namespace BrabeTia.View.CardManagement
                 }
                 catch (Exception)
                 {
-                    // Any failure here only resets Login.errCh, and the picker stays empty.
+                    // Any failure here resets Login.errCh and is shown; the picker stays empty.
                     Login.errCh = 0;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
                 }
             }
             else

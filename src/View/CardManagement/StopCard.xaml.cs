@@ -97,6 +97,7 @@ namespace BrabeTia.View.CardManagement
                 catch (Exception)
                 {
                     View.User.Login.errCh = 0;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
                 }
             }
 
