@@ -107,11 +107,12 @@ namespace BrabeTia.View.CardManagement
                     return;
                 }
 
+                User.Login.OK = ""; // a failed SMS call leaves it unset, so no popup opens on an old code
                 await CardSetting.SendSMSVerificationCard(User.Login.Phonec, CardManagement.ServiceKindID);
 
                 // Strips quote characters from the returned code before the popup compares against
                 // it.
-                CardManagement.VER_NUM = CardManagement.VER_NUM.Replace("\"", "");
+                CardManagement.VER_NUM = CardManagement.VER_NUM?.Replace("\"", "");
                 CardManagement.ReasonID = 0;
 
                 // The popup opens only when the SMS send set OK to "OK"; otherwise nothing is

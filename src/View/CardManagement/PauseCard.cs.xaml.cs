@@ -160,10 +160,11 @@ namespace BrabeTia.View.CardManagement
                     _istapped = false;
                     return;
                 }
+                Login.OK = ""; // a failed SMS call leaves it unset, so no popup opens on an old code
                 await CardSetting.SendSMSVerificationCard(Login.Phonec, CardManagement.ServiceKindID);
                 // Removes every double quote from the code the SMS call stored, so "1234" becomes
                 // 1234 before the popup uses it.
-                CardManagement.VER_NUM = CardManagement.VER_NUM.Replace("\"", "");
+                CardManagement.VER_NUM = CardManagement.VER_NUM?.Replace("\"", "");
                 // The earlier index check ensures SelectedItem is set here.
                 CardManagement.ReasonID = (ReasonID.SelectedItem as ReasonCardSelect).ReasonToStopCardID;
 

@@ -144,8 +144,9 @@ namespace BrabeTia.View.CardManagement
                     return;
                 }
 
+                View.User.Login.OK = ""; // a failed SMS call leaves it unset, so no popup opens on an old code
                 await CardSetting.SendSMSVerificationCard(View.User.Login.Phonec, CardManagement.ServiceKindID);
-                CardManagement.VER_NUM = CardManagement.VER_NUM.Replace("\"", "");
+                CardManagement.VER_NUM = CardManagement.VER_NUM?.Replace("\"", "");
                 CardManagement.ReasonID = (ReasonID.SelectedItem as ReasonCardSelect).ReasonToStopCardID;
                 if (View.User.Login.OK == "OK")
                 {
