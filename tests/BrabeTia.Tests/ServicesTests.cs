@@ -115,6 +115,19 @@ namespace BrabeTia.Tests
         }
 
         [Fact]
+        public void SmsSubscriptionThatDoesNotReachTheBankIsNotShownAsSent()
+        {
+            using var bank = new BankRun();
+            using var app = AppSession.SignedIn("0923456789", "Salem2024");
+            app.Do("tap SMSOrder_Tapped", "tap SMSOrder_Tapped", "tap Button_Clicked");
+            app.Do("type secretNumber " + bank.LastSms("0923456789"));
+            bank.Dispose();
+            var sent = app.Do("tap BtnAccept");
+            Assert.DoesNotContain("تم إرسال طلب الإشتراك بخدمة SMS بنجاح", sent);
+            Assert.Contains("== SMSVerification", sent);
+        }
+
+        [Fact]
         public void SmsCodeGoesToTheOtherPhoneOfTheChosenOperator()
         {
             using var bank = new BankRun();

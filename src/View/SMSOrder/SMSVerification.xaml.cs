@@ -41,6 +41,7 @@ namespace BrabeTia.View.SMSOrder
                 }
 
                 Uri orderplan = new Uri(Setting.Url + "/SMSOrderInsert");
+                User.Login.OK = "null";
 
                 try
                 {
