@@ -173,6 +173,12 @@ namespace BrabeTia.Tests
 
             var tickets = app.Do("tap Support_Tapped", "tap SupportRequest_Tapped");
             Assert.Contains("row: بطاقة النخلة المحلية - تفعيل | البطاقة لا تقبل الرقم السري بعد التفعيل |", tickets);
+
+            // A later ticket whose description was typed and then cleared is refused by the bank.
+            app.Do("back", "tap SupportNew_Tapped", "pick product 0", "type Notes الصراف", "type Notes");
+            var refused = app.Do("tap Button_Clicked");
+            Assert.DoesNotContain("تم ارسال البلاغ عن المشكلة بنجاح", refused);
+            Assert.Contains("== SupportTicket", refused);
         }
 
         [Fact]

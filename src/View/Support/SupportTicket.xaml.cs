@@ -98,6 +98,7 @@ namespace BrabeTia.View.Support
 
                 
                 Uri uri = new Uri(Setting.Url + "/TicketInsert");
+                Login.OK = "null";
 
 
 
@@ -142,8 +143,7 @@ namespace BrabeTia.View.Support
 
 
 
-                // Login.OK is static, so its value can come from an earlier successful send as
-                // well as this one.
+                // Login.OK is static; it is cleared before the send, so only this send sets it.
                 if (Login.OK == "OK")
                 {
                     if (this._istapped) return;
