@@ -7,11 +7,12 @@ namespace BrabeTia.Tests
     {
         const string Ok = "موافق";
 
-        // Opens the MoneyGram form of the registered customer from the main screen.
+        // Opens the registered customer's MoneyGram form from the main screen, prefilled from the profile.
         static void OpenMoneyGramForm(AppSession app)
         {
             Assert.Contains("== MoneyGramNew", app.Do("tap MoneyGram_Tapped", "tap MoneyGramNew_Tapped"));
             Assert.Contains("entry NID []: 119850012345", app.Screen);
+            Assert.Contains("date DOB: 1985-03-12", app.Screen);
         }
 
         // Fills every field the profile does not, all valid.

@@ -43,6 +43,8 @@ namespace BrabeTia.View.MoneyGram
             PhoneNumber.Text = Login.Phonec;
             NID.Text = Login.NIDc;
             PassportNum.Text = Login.PassportNumc;
+            if (DateTime.TryParse(Login.DObc, out DOB_Selected))
+                DOB.Date = DOB_Selected;
             GetBranchSelect();
             ByBranch.SelectedIndex = 0;
             PurposOfFunds.SelectedIndex = 0;
@@ -544,8 +546,8 @@ namespace BrabeTia.View.MoneyGram
 
         /// <summary>
         /// Whatever date the user picks is replaced by the parsed Login.DObc. DOB_Selected, which
-        /// goes into the form, is set only here, so it stays default(DateTime) until this handler
-        /// runs. DateTime.Parse throws FormatException if Login.DObc is not a parseable date.
+        /// goes into the form, is also set from Login.DObc in the constructor. DateTime.Parse
+        /// throws FormatException if Login.DObc is not a parseable date.
         /// </summary>
         void DOB_DateSelected(System.Object sender, Xamarin.Forms.DateChangedEventArgs e)
         {
