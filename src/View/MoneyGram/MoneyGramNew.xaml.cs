@@ -288,7 +288,7 @@ namespace BrabeTia.View.MoneyGram
                     }
                     return;
                 }
-                else if (DOB.Date.ToString() == "01-01-1920")
+                else if (DOB_Selected == default(DateTime))
                 {
                     if (_istapped)
                         return;
