@@ -83,6 +83,10 @@ namespace BrabeTia.View.SMSOrder
                 catch (Exception )
                 {
                     User.Login.error = "error";
+                    if (_istapped) return;
+                    _istapped = true;
+                    await DisplayAlert("", "يرجى التحقق من الاتصال بالانترنت", "موافق");
+                    _istapped = false;
                 }
 
                 if (User.Login.OK == "OK")
