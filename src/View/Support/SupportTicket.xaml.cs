@@ -155,6 +155,14 @@ namespace BrabeTia.View.Support
                     Application.Current.MainPage = new Master.MasterDetailPage1();
                     this._istapped = false;
                 }
+                else
+                {
+                    if (this._istapped) return;
+
+                    this._istapped = true;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
+                    this._istapped = false;
+                }
                
                
 
@@ -171,7 +179,7 @@ namespace BrabeTia.View.Support
         }
 
         /// <summary>
-        /// Loads the product list into the product picker. Failures are swallowed, and nothing is
+        /// Loads the product list into the product picker. A failure shows an alert, and nothing is
         /// retried.
         /// </summary>
         public async void GetCardType()
@@ -215,9 +223,14 @@ namespace BrabeTia.View.Support
                 }
                 catch (Exception)
                 {
-                    // Any exception, including malformed JSON, only resets Login.errCh, and no
-                    // alert is shown.
+                    // Any exception, including malformed JSON, resets Login.errCh and shows an
+                    // alert.
                     Login.errCh = 0;
+                    if (_istapped) return;
+
+                    _istapped = true;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
+                    _istapped = false;
                 }
             }
             else
