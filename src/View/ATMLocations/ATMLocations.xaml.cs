@@ -108,6 +108,13 @@ namespace BrabeTia.View.ATMLocations
             }
             catch (Exception)
             {
+                if (_isTapped)
+                    return;
+                _isTapped = true;
+
+                await DisplayAlert("", "خطاء في العملية", "موافق");
+
+                _isTapped = false;
             }
         }
     }

@@ -110,9 +110,13 @@ namespace BrabeTia.View.MoneyGram
                 }
                 catch (Exception)
                 {
-                    // Network, HTTP and JSON errors are swallowed here. The only trace is
-                    // Login.errCh set to 0.
+                    // Network, HTTP and JSON errors set Login.errCh to 0 and show an alert.
                     Login.errCh = 0;
+                    if (_istapped)
+                        return;
+                    _istapped = true;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
+                    _istapped = false;
                 }
             }
             else

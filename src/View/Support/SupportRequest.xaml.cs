@@ -104,8 +104,13 @@ namespace BrabeTia.View.Support
             }
             catch (Exception)
             {
-
-
+                if (_istapped)
+                {
+                    return;
+                }
+                _istapped = true;
+                await DisplayAlert("", "خطاء في العملية", "موافق");
+                _istapped = false;
             }
         }
 
