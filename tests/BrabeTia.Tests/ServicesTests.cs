@@ -7,11 +7,12 @@ namespace BrabeTia.Tests
     {
         const string Ok = "موافق";
 
-        // Opens the MoneyGram form of the registered customer from the main screen.
+        // Opens the registered customer's MoneyGram form from the main screen, prefilled from the profile.
         static void OpenMoneyGramForm(AppSession app)
         {
             Assert.Contains("== MoneyGramNew", app.Do("tap MoneyGram_Tapped", "tap MoneyGramNew_Tapped"));
             Assert.Contains("entry NID []: 119850012345", app.Screen);
+            Assert.Contains("date DOB: 1985-03-12", app.Screen);
         }
 
         // Fills every field the profile does not, all valid.
@@ -115,6 +116,19 @@ namespace BrabeTia.Tests
         }
 
         [Fact]
+        public void SmsSubscriptionThatDoesNotReachTheBankIsNotShownAsSent()
+        {
+            using var bank = new BankRun();
+            using var app = AppSession.SignedIn("0923456789", "Salem2024");
+            app.Do("tap SMSOrder_Tapped", "tap SMSOrder_Tapped", "tap Button_Clicked");
+            app.Do("type secretNumber " + bank.LastSms("0923456789"));
+            bank.Dispose();
+            var sent = app.Do("tap BtnAccept");
+            Assert.DoesNotContain("تم إرسال طلب الإشتراك بخدمة SMS بنجاح", sent);
+            Assert.Contains("== SMSVerification", sent);
+        }
+
+        [Fact]
         public void SmsCodeGoesToTheOtherPhoneOfTheChosenOperator()
         {
             using var bank = new BankRun();
@@ -160,6 +174,12 @@ namespace BrabeTia.Tests
 
             var tickets = app.Do("tap Support_Tapped", "tap SupportRequest_Tapped");
             Assert.Contains("row: بطاقة النخلة المحلية - تفعيل | البطاقة لا تقبل الرقم السري بعد التفعيل |", tickets);
+
+            // A later ticket whose description was typed and then cleared is refused by the bank.
+            app.Do("back", "tap SupportNew_Tapped", "pick product 0", "type Notes الصراف", "type Notes");
+            var refused = app.Do("tap Button_Clicked");
+            Assert.DoesNotContain("تم ارسال البلاغ عن المشكلة بنجاح", refused);
+            Assert.Contains("== SupportTicket", refused);
         }
 
         [Fact]

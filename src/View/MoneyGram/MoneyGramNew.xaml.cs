@@ -43,6 +43,8 @@ namespace BrabeTia.View.MoneyGram
             PhoneNumber.Text = Login.Phonec;
             NID.Text = Login.NIDc;
             PassportNum.Text = Login.PassportNumc;
+            if (DateTime.TryParse(Login.DObc, out DOB_Selected))
+                DOB.Date = DOB_Selected;
             GetBranchSelect();
             ByBranch.SelectedIndex = 0;
             PurposOfFunds.SelectedIndex = 0;
@@ -108,9 +110,13 @@ namespace BrabeTia.View.MoneyGram
                 }
                 catch (Exception)
                 {
-                    // Network, HTTP and JSON errors are swallowed here. The only trace is
-                    // Login.errCh set to 0.
+                    // Network, HTTP and JSON errors set Login.errCh to 0 and show an alert.
                     Login.errCh = 0;
+                    if (_istapped)
+                        return;
+                    _istapped = true;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
+                    _istapped = false;
                 }
             }
             else
@@ -286,7 +292,7 @@ namespace BrabeTia.View.MoneyGram
                     }
                     return;
                 }
-                else if (DOB.Date.ToString() == "01-01-1920")
+                else if (DOB_Selected == default(DateTime))
                 {
                     if (_istapped)
                         return;
@@ -544,8 +550,8 @@ namespace BrabeTia.View.MoneyGram
 
         /// <summary>
         /// Whatever date the user picks is replaced by the parsed Login.DObc. DOB_Selected, which
-        /// goes into the form, is set only here, so it stays default(DateTime) until this handler
-        /// runs. DateTime.Parse throws FormatException if Login.DObc is not a parseable date.
+        /// goes into the form, is also set from Login.DObc in the constructor. DateTime.Parse
+        /// throws FormatException if Login.DObc is not a parseable date.
         /// </summary>
         void DOB_DateSelected(System.Object sender, Xamarin.Forms.DateChangedEventArgs e)
         {

@@ -98,6 +98,7 @@ namespace BrabeTia.View.Support
 
                 
                 Uri uri = new Uri(Setting.Url + "/TicketInsert");
+                Login.OK = "null";
 
 
 
@@ -142,8 +143,7 @@ namespace BrabeTia.View.Support
 
 
 
-                // Login.OK is static, so its value can come from an earlier successful send as
-                // well as this one.
+                // Login.OK is static; it is cleared before the send, so only this send sets it.
                 if (Login.OK == "OK")
                 {
                     if (this._istapped) return;
@@ -153,6 +153,14 @@ namespace BrabeTia.View.Support
                     // Replacing MainPage leaves this page. The flag is cleared afterward so the
                     // guard does not stay set.
                     Application.Current.MainPage = new Master.MasterDetailPage1();
+                    this._istapped = false;
+                }
+                else
+                {
+                    if (this._istapped) return;
+
+                    this._istapped = true;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
                     this._istapped = false;
                 }
                
@@ -171,7 +179,7 @@ namespace BrabeTia.View.Support
         }
 
         /// <summary>
-        /// Loads the product list into the product picker. Failures are swallowed, and nothing is
+        /// Loads the product list into the product picker. A failure shows an alert, and nothing is
         /// retried.
         /// </summary>
         public async void GetCardType()
@@ -215,9 +223,14 @@ namespace BrabeTia.View.Support
                 }
                 catch (Exception)
                 {
-                    // Any exception, including malformed JSON, only resets Login.errCh, and no
-                    // alert is shown.
+                    // Any exception, including malformed JSON, resets Login.errCh and shows an
+                    // alert.
                     Login.errCh = 0;
+                    if (_istapped) return;
+
+                    _istapped = true;
+                    await DisplayAlert("", "خطاء في العملية", "موافق");
+                    _istapped = false;
                 }
             }
             else
