@@ -118,9 +118,10 @@ namespace BrabeTia.View.SMSOrder
                     phone = Phone.Text;
                 }
 
+                Login.OK = ""; // a failed SMS call leaves it unset, so no popup opens on an old code
                 await Model.SMSOrder.SendSMSVerification(phone);
 
-                VER_NUM = VER_NUM.Replace("\"", "");
+                VER_NUM = VER_NUM?.Replace("\"", "");
 
                 if (Login.OK == "OK")
 
