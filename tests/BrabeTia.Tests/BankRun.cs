@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 
 namespace BrabeTia.Tests
@@ -23,6 +26,17 @@ namespace BrabeTia.Tests
         {
             lock (BankServer.Bank.SentSms)
                 return BankServer.Bank.SentSms.Last(s => s.Phone == phone).Code;
+        }
+
+        /// <summary>A copy of the seed data with one of its lists changed, in a temporary file.</summary>
+        public static string Seed(string list, Action<JsonArray> change)
+        {
+            var root = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "BankServerData", "seed.json")),
+                null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
+            change(root[list].AsArray());
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, root.ToJsonString());
+            return file;
         }
 
         public void Dispose()

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -171,7 +170,7 @@ namespace BrabeTia.Tests
         public void LostFamilyCardIsRefusedWithoutANationalIdOnEveryTap()
         {
             // Salem, who has no national ID, holds a family card here.
-            var seed = Seed(new JsonObject { ["ID"] = 700, ["CustomerID"] = 2, ["CardTypeID"] = 3, ["Kind"] = "issue", ["Status"] = 2, ["CardNo"] = "2233" });
+            var seed = BankRun.Seed("Requests", requests => requests.Add(new JsonObject { ["ID"] = 700, ["CustomerID"] = 2, ["CardTypeID"] = 3, ["Kind"] = "issue", ["Status"] = 2, ["CardNo"] = "2233" }));
             try
             {
                 using var bank = new BankRun(seed);
@@ -185,17 +184,6 @@ namespace BrabeTia.Tests
                 }
             }
             finally { File.Delete(seed); }
-        }
-
-        // A copy of the bank's seed data with a request added, in a temporary file.
-        static string Seed(JsonObject request)
-        {
-            var root = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "BankServerData", "seed.json")),
-                null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
-            root["Requests"].AsArray().Add(request);
-            var file = Path.GetTempFileName();
-            File.WriteAllText(file, root.ToJsonString());
-            return file;
         }
 
         [Fact]

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Text.Json;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace BrabeTia.Tests
@@ -67,7 +65,7 @@ namespace BrabeTia.Tests
         [Fact]
         public void NewerVersionOpensTheStoreAndClosesTheApp()
         {
-            var seed = Seed(notices => notices[0]["VersionName"] = "1.1");
+            var seed = BankRun.Seed("Notices", notices => notices[0]["VersionName"] = "1.1");
             try
             {
                 using var bank = new BankRun(seed);
@@ -178,7 +176,7 @@ namespace BrabeTia.Tests
                 Assert.DoesNotContain("opened:", home);
             }
 
-            var seed = Seed(notices => { notices[0]["VersionName"] = "1.1"; notices[0]["flag"] = 0; notices[1]["flag"] = 0; });
+            var seed = BankRun.Seed("Notices", notices => { notices[0]["VersionName"] = "1.1"; notices[0]["flag"] = 0; notices[1]["flag"] = 0; });
             try
             {
                 using var bank = new BankRun(seed);
@@ -215,7 +213,7 @@ namespace BrabeTia.Tests
         [Fact]
         public void HomeAndAboutOpenWithTheUpdateNoticeAlone()
         {
-            var seed = Seed(notices => { notices.RemoveAt(2); notices.RemoveAt(1); });
+            var seed = BankRun.Seed("Notices", notices => { notices.RemoveAt(2); notices.RemoveAt(1); });
             try
             {
                 using var bank = new BankRun(seed);
@@ -228,17 +226,6 @@ namespace BrabeTia.Tests
                 Assert.DoesNotContain("exception:", about);
             }
             finally { File.Delete(seed); }
-        }
-
-        // A copy of the bank's seed data with its notices changed, in a temporary file.
-        static string Seed(Action<JsonArray> change)
-        {
-            var root = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "BankServerData", "seed.json")),
-                null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
-            change(root["Notices"].AsArray());
-            var file = Path.GetTempFileName();
-            File.WriteAllText(file, root.ToJsonString());
-            return file;
         }
     }
 }
