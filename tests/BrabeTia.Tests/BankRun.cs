@@ -28,15 +28,16 @@ namespace BrabeTia.Tests
                 return BankServer.Bank.SentSms.Last(s => s.Phone == phone).Code;
         }
 
-        /// <summary>A copy of the seed data with one of its lists changed, in a temporary file.</summary>
-        public static string Seed(string list, Action<JsonArray> change)
+        /// <summary>Starts the bank on a copy of its seed data with one of its lists changed.</summary>
+        public BankRun(string list, Action<JsonArray> change)
         {
             var root = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "BankServerData", "seed.json")),
                 null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true });
             change(root[list].AsArray());
             var file = Path.GetTempFileName();
             File.WriteAllText(file, root.ToJsonString());
-            return file;
+            try { app = BankServer.Bank.Start(file); }
+            finally { File.Delete(file); }
         }
 
         public void Dispose()

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -170,20 +169,15 @@ namespace BrabeTia.Tests
         public void LostFamilyCardIsRefusedWithoutANationalIdOnEveryTap()
         {
             // Salem, who has no national ID, holds a family card here.
-            var seed = BankRun.Seed("Requests", requests => requests.Add(new JsonObject { ["ID"] = 700, ["CustomerID"] = 2, ["CardTypeID"] = 3, ["Kind"] = "issue", ["Status"] = 2, ["CardNo"] = "2233" }));
-            try
+            using var bank = new BankRun("Requests", requests => requests.Add(new JsonObject { ["ID"] = 700, ["CustomerID"] = 2, ["CardTypeID"] = 3, ["Kind"] = "issue", ["Status"] = 2, ["CardNo"] = "2233" }));
+            using var app = AppSession.SignedIn(Salem, SalemPw);
+            app.Do("tap family_Tapped");
+            for (var tap = 0; tap < 2; tap++)
             {
-                using var bank = new BankRun(seed);
-                using var app = AppSession.SignedIn(Salem, SalemPw);
-                app.Do("tap family_Tapped");
-                for (var tap = 0; tap < 2; tap++)
-                {
-                    app.Do("tap lostFamilyCard_Tapped");
-                    app.Alert("هذه الخدمة متوفرة لحاملي الجنسية الليبية فقط");
-                    Assert.Equal("CardFamily", Page(app.Screen));
-                }
+                app.Do("tap lostFamilyCard_Tapped");
+                app.Alert("هذه الخدمة متوفرة لحاملي الجنسية الليبية فقط");
+                Assert.Equal("CardFamily", Page(app.Screen));
             }
-            finally { File.Delete(seed); }
         }
 
         [Fact]

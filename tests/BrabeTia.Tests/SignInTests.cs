@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Xunit;
 
 namespace BrabeTia.Tests
@@ -65,18 +64,13 @@ namespace BrabeTia.Tests
         [Fact]
         public void NewerVersionOpensTheStoreAndClosesTheApp()
         {
-            var seed = BankRun.Seed("Notices", notices => notices[0]["VersionName"] = "1.1");
-            try
-            {
-                using var bank = new BankRun(seed);
-                using var app = new AppSession();
-                Assert.Contains("alert: يتوفر إصدار جديد من تطبيق برابطية، يرجى التحديث من المتجر [موافق]", app.SignIn("0912345678", "Ahmed2024"));
-                var end = app.Do("answer موافق");
-                Assert.Contains("opened: market://details", end);
-                Assert.Contains("app closed", end);
-                Assert.True(app.Closed);
-            }
-            finally { File.Delete(seed); }
+            using var bank = new BankRun("Notices", notices => notices[0]["VersionName"] = "1.1");
+            using var app = new AppSession();
+            Assert.Contains("alert: يتوفر إصدار جديد من تطبيق برابطية، يرجى التحديث من المتجر [موافق]", app.SignIn("0912345678", "Ahmed2024"));
+            var end = app.Do("answer موافق");
+            Assert.Contains("opened: market://details", end);
+            Assert.Contains("app closed", end);
+            Assert.True(app.Closed);
         }
 
         [Fact]
@@ -176,17 +170,14 @@ namespace BrabeTia.Tests
                 Assert.DoesNotContain("opened:", home);
             }
 
-            var seed = BankRun.Seed("Notices", notices => { notices[0]["VersionName"] = "1.1"; notices[0]["flag"] = 0; notices[1]["flag"] = 0; });
-            try
+            using (var bank = new BankRun("Notices", notices => { notices[0]["VersionName"] = "1.1"; notices[0]["flag"] = 0; notices[1]["flag"] = 0; }))
+            using (var app = new AppSession())
             {
-                using var bank = new BankRun(seed);
-                using var app = new AppSession();
                 var home = app.SignIn("0912345678", "Ahmed2024");
                 Assert.Contains("== Home", home);
                 Assert.DoesNotContain("alert:", home);
                 Assert.DoesNotContain("opened:", home);
             }
-            finally { File.Delete(seed); }
         }
 
         // With the bank gone, a request sent from the Agreement popup, a change and a reset of the
@@ -213,19 +204,14 @@ namespace BrabeTia.Tests
         [Fact]
         public void HomeAndAboutOpenWithTheUpdateNoticeAlone()
         {
-            var seed = BankRun.Seed("Notices", notices => { notices.RemoveAt(2); notices.RemoveAt(1); });
-            try
-            {
-                using var bank = new BankRun(seed);
-                using var app = new AppSession();
-                var home = app.SignIn("0912345678", "Ahmed2024");
-                Assert.Contains("label: أحمد محمد الترهوني", home);
-                Assert.DoesNotContain("exception:", home);
-                var about = app.Do("tap ManuBotton_Clicked", "tap حول التطبيق");
-                Assert.Contains("== About", about);
-                Assert.DoesNotContain("exception:", about);
-            }
-            finally { File.Delete(seed); }
+            using var bank = new BankRun("Notices", notices => { notices.RemoveAt(2); notices.RemoveAt(1); });
+            using var app = new AppSession();
+            var home = app.SignIn("0912345678", "Ahmed2024");
+            Assert.Contains("label: أحمد محمد الترهوني", home);
+            Assert.DoesNotContain("exception:", home);
+            var about = app.Do("tap ManuBotton_Clicked", "tap حول التطبيق");
+            Assert.Contains("== About", about);
+            Assert.DoesNotContain("exception:", about);
         }
     }
 }
