@@ -40,7 +40,7 @@ namespace BrabeTia.View.SMSOrder
                     return;
                 }
 
-                Uri orderplan = new Uri(Setting.Url + "/SMSOrderInsert");
+                Uri uri = new Uri(Setting.Url + "/SMSOrderInsert");
                 User.Login.OK = "null";
 
                 try
@@ -52,7 +52,7 @@ namespace BrabeTia.View.SMSOrder
                                             Authorization =
                                                         new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Setting.accesstoken)
                                         },
-                        BaseAddress = orderplan
+                        BaseAddress = uri
                     };
                     SMSOrder_SelectDataInfo Info = new SMSOrder_SelectDataInfo()
                     {
@@ -67,9 +67,9 @@ namespace BrabeTia.View.SMSOrder
 
                     if (response.IsSuccessStatusCode)
                     {
-                        var numberr = await response.Content.ReadAsStringAsync();
+                        var result = await response.Content.ReadAsStringAsync();
 
-                        if (numberr == "1")
+                        if (result == "1")
                         {
                             User.Login.OK = "OK";
 
