@@ -480,7 +480,7 @@ namespace BrabeTia.View.MoneyGram
                             PurposOfFunds = PurposOfFundsSelected,
                             CountryName = CountryName.Text,
                             CityName = CityName.Text,
-                            Amount = int.Parse(Amount.Text.ToString()),
+                            Amount = int.Parse(Amount.Text),
 
                             SenderEnglishName = SenderEnglishName.Text,
                             POB = POB.Text,

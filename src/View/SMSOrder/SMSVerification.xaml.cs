@@ -30,7 +30,7 @@ namespace BrabeTia.View.SMSOrder
             if (NetworkCheck.IsInternet() == true)
             {
 
-                if (SMSOrder.VER_NUM.ToString() != secretNumber.Text)
+                if (SMSOrder.VER_NUM != secretNumber.Text)
                 {
                     if (_istapped) return;
                     _istapped = true;
@@ -120,7 +120,7 @@ namespace BrabeTia.View.SMSOrder
 
         private void secretNumber_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (secretNumber.Text == SMSOrder.VER_NUM.ToString())
+            if (secretNumber.Text == SMSOrder.VER_NUM)
             {
                 BtnAccept.IsEnabled = true;
             }
