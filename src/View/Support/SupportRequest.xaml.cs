@@ -41,8 +41,7 @@ namespace BrabeTia.View.Support
 
         async void getTickets()
         {
-            Boolean isNet = NetworkCheck.IsInternet();
-            if (isNet)
+            if (NetworkCheck.IsInternet())
             {
                 // History is awaited before issuance, so the two requests run one after the other,
                 // not in parallel.
