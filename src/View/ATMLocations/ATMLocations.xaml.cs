@@ -79,14 +79,9 @@ namespace BrabeTia.View.ATMLocations
 
             try
             {
-
-
-                Model.ATMLocationSelect b = new Model.ATMLocationSelect();
-
-
                 using (var httpClient = new System.Net.Http.HttpClient { DefaultRequestHeaders = { Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Model.Setting.accesstoken) }, BaseAddress = baseAddress })
                 {
-                    var content = new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(b), System.Text.Encoding.UTF8, "application/json");
+                    var content = new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new Model.ATMLocationSelect()), System.Text.Encoding.UTF8, "application/json");
                     using (var response = await httpClient.PostAsync(httpClient.BaseAddress, content))
                     {
                         if (response.IsSuccessStatusCode)
