@@ -30,7 +30,7 @@ namespace BrabeTia.View.CardManagement
             PhoneNo.Text = Login.Phonec;
             CardManagement.CardTypeID = CardTypeID;
             CardManagement.ServiceKindID = 3;
-            GetLocations(CardTypeID);
+            GetReasons(CardTypeID);
             GetCardTypeSelect(CardTypeID);
             
 
@@ -71,7 +71,7 @@ namespace BrabeTia.View.CardManagement
                 _istapped = false;
             }
         }
-        public async void GetLocations(int CardTypeID)
+        public async void GetReasons(int CardTypeID)
         {
             if (NetworkCheck.IsInternet() == true)
             {

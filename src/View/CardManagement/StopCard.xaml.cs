@@ -25,7 +25,7 @@ namespace BrabeTia.View.CardManagement
             PhoneNo.Text = View.User.Login.Phonec;
             CardManagement.CardTypeID = CardTypeID;
             CardManagement.ServiceKindID = 2;
-            GetLocations(CardTypeID);
+            GetReasons(CardTypeID);
             GetCardTypeSelect(CardTypeID);
             if (CardTypeID == 1)
             {
@@ -56,7 +56,7 @@ namespace BrabeTia.View.CardManagement
                 _istapped = false;
             }
         }
-        public async void GetLocations(int CardTypeID)
+        public async void GetReasons(int CardTypeID)
         {
             if (NetworkCheck.IsInternet())
             {
@@ -79,14 +79,14 @@ namespace BrabeTia.View.CardManagement
                     var response = await httpClient.PostAsync(httpClient.BaseAddress, content);
                     if (response.IsSuccessStatusCode == true)
                     {
-                        var T = await response.Content.ReadAsStringAsync();
-                        if (T != "1")
+                        var result = await response.Content.ReadAsStringAsync();
+                        if (result != "1")
                         {
-                            var locations =
-                                JsonConvert.DeserializeObject<List<ReasonCardSelect>>(T);
-                            if (locations.Count != 0)
+                            var reasons =
+                                JsonConvert.DeserializeObject<List<ReasonCardSelect>>(result);
+                            if (reasons.Count != 0)
                             {
-                                ReasonCardSelects = locations;
+                                ReasonCardSelects = reasons;
                                 ReasonID.ItemsSource = ReasonCardSelects;
                             }
 
