@@ -32,7 +32,7 @@ namespace BrabeTia.View.CardManagement
         {
             if (NetworkCheck.IsInternet())
             {
-                if (CardManagement.VER_NUM.ToString() != secretNumber.Text)
+                if (CardManagement.VER_NUM != secretNumber.Text)
                 {
                     if (_istapped)
                     {
@@ -63,7 +63,7 @@ namespace BrabeTia.View.CardManagement
 
                     {
                         ID = View.User.Login.CustomerID,
-                        BranchID = (int)View.User.Login.BranchID,
+                        BranchID = View.User.Login.BranchID,
                         CardTypeID=CardManagement.CardTypeID,
 
                         ServiceKind =CardManagement.ServiceKindID,
@@ -144,7 +144,7 @@ namespace BrabeTia.View.CardManagement
 
         private void secretNumber_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (secretNumber.Text == CardManagement.VER_NUM.ToString())
+            if (secretNumber.Text == CardManagement.VER_NUM)
             { 
                 BtnAccept.IsEnabled = true;
             }
