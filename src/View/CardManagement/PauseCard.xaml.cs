@@ -127,7 +127,7 @@ namespace BrabeTia.View.CardManagement
         {
             if (NetworkCheck.IsInternet() == true)
             {
-                if (ReasonID.SelectedIndex.ToString() == "-1")
+                if (ReasonID.SelectedIndex == -1)
                 {
                     if (_istapped)
                         return;

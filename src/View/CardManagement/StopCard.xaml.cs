@@ -114,7 +114,7 @@ namespace BrabeTia.View.CardManagement
         {
             if (NetworkCheck.IsInternet())
             {
-                if (ReasonID.SelectedIndex.ToString() == "-1")
+                if (ReasonID.SelectedIndex == -1)
                 {
                     if (_istapped) return;
                     _istapped = true;
