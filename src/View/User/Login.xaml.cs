@@ -42,7 +42,7 @@ namespace BrabeTia.View.User
         public static string OldPassword;
         int Flag;
         int verfiedc;
-        string xxxx;
+        string exceptionMessage;
         int err;
         public static int errCh;
         public static string error;
@@ -194,28 +194,28 @@ namespace BrabeTia.View.User
                 var client = new HttpClient { DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("Bearer", Setting.accesstoken) }, BaseAddress = uri };
 
                 // The server expects the phone number in EMAIL and the password in PassportNum.
-                var custid = new UserClass
+                var credentials = new UserClass
                 {
                     PassportNum = Password.Text,
                     EMAIL = UserName.Text
                 };
 
-                var jsonstrCustgetUserSubs = JsonConvert.SerializeObject(custid);
+                var json = JsonConvert.SerializeObject(credentials);
 
-                var contentCustgetUserSubs = new StringContent(jsonstrCustgetUserSubs, Encoding.UTF8, "application/json");
+                var content = new StringContent(json, Encoding.UTF8, "application/json");
 
-                var response = await client.PostAsync(client.BaseAddress, contentCustgetUserSubs);
+                var response = await client.PostAsync(client.BaseAddress, content);
 
 
                 if (response.IsSuccessStatusCode)
                 {
-                    string gas = await response.Content.ReadAsStringAsync();
+                    string jsonString = await response.Content.ReadAsStringAsync();
 
                     // A body of exactly "1" is how the server reports wrong credentials; anything
                     // else is parsed as a list of users.
-                    if (gas != "1")
+                    if (jsonString != "1")
                     {
-                        var user = JsonConvert.DeserializeObject<List<UserClass>>(gas);
+                        var user = JsonConvert.DeserializeObject<List<UserClass>>(jsonString);
 
 
                         // An empty list leaves err at 0, so the caller shows the generic error.
@@ -290,7 +290,7 @@ namespace BrabeTia.View.User
             catch (Exception ms)
             {
                 // Exceptions are swallowed here, so the caller sees err still 0.
-                xxxx = ms.Message;
+                exceptionMessage = ms.Message;
             }
 
 
@@ -317,7 +317,7 @@ namespace BrabeTia.View.User
             }
             catch (Exception ms)
             {
-                xxxx = ms.Message;
+                exceptionMessage = ms.Message;
             }
 
 
