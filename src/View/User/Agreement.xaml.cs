@@ -24,7 +24,7 @@ namespace BrabeTia.View.User
 
         Model.Family familyissuance;
         Model.FamilyRe familyRecharge;
-        Model.Local iocalissuance;
+        Model.Local localissuance;
         Model.Localrecharge localRecharge;
         Model.TravelL travelissuance;
         Model.TravelRe travelRecharge;
@@ -62,12 +62,12 @@ namespace BrabeTia.View.User
             Lbnote.Text = notes;
         }
 
-        public Agreement(Model.Local iocalissuance, string notes)
+        public Agreement(Model.Local localissuance, string notes)
         {
             cardTypeID = 2;
 
             operation = 1;
-            this.iocalissuance = iocalissuance;
+            this.localissuance = localissuance;
             InitializeComponent();
             Lbnote.Text = notes;
         }
@@ -255,7 +255,7 @@ namespace BrabeTia.View.User
                 }
                 if (cardTypeID == 2 && operation == 1)
                 {
-                    await PostOperation(new Uri(Setting.Url + "/CardIssuanceLocal"), iocalissuance);
+                    await PostOperation(new Uri(Setting.Url + "/CardIssuanceLocal"), localissuance);
                     if (ms == "1")
                     {
                         await DisplayAlert("", "يرجى التحقق من الاتصال بالانترنت", "موافق");
@@ -544,13 +544,13 @@ namespace BrabeTia.View.User
         /// Posts the model as UTF-8 JSON with the bearer token from Setting.accesstoken. It maps
         /// the outcome into ms instead of returning it, so the caller must read ms after awaiting.
         /// </summary>
-        async private System.Threading.Tasks.Task PostOperation(Uri uri, object xx)
+        async private System.Threading.Tasks.Task PostOperation(Uri uri, object model)
         {
             var httpClient = new HttpClient();
             // The token is read on every call, so a token refreshed elsewhere in Setting is picked
             // up on the next request.
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Setting.accesstoken);
-            var json = JsonConvert.SerializeObject(xx);
+            var json = JsonConvert.SerializeObject(model);
             var content = new StringContent(json, Encoding.UTF8, "application/json");
             // The previous tap's result is cleared, so only this request's outcome is read.
             ms = null;
