@@ -115,11 +115,11 @@ namespace BrabeTia.View.User
             using (HttpClient client = new HttpClient())
             {
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Setting.accesstoken);
-                UserClass clas = new UserClass();
-                clas.ID = Login.CustomerID;
-                clas.PassportNum = NewPassword.Text;
+                UserClass user = new UserClass();
+                user.ID = Login.CustomerID;
+                user.PassportNum = NewPassword.Text;
                 var uri = new Uri(Setting.Url + "/ChangePassword");
-                var content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(clas), System.Text.Encoding.UTF8, "application/json");
+                var content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(user), System.Text.Encoding.UTF8, "application/json");
                 var httpResponse = await client.PostAsync(uri, content).ConfigureAwait(false);
                 if (httpResponse.IsSuccessStatusCode == true)
                 {
