@@ -140,8 +140,7 @@ namespace BrabeTia.View.User
             if (response.IsSuccessStatusCode)
             {
 
-                var content = response.Content;
-                var json = await content.ReadAsStringAsync();
+                var json = await response.Content.ReadAsStringAsync();
                 // The body is compared as exact text, and any other reply leaves Flag 0.
                 if (json == "1")
                 {
