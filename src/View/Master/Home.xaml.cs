@@ -37,7 +37,7 @@ namespace BrabeTia.View.Master
         public static List<CustomerList> ItemsCusomer;
         public static List<Model.Message> ItemsMessage;
 
-        public static List<ReasonCardSelect> Itemss;
+        public static List<ReasonCardSelect> ItemsReason;
         bool _istapped;
 
         bool canClick = true;
@@ -56,8 +56,7 @@ namespace BrabeTia.View.Master
                 // count as different and force the update.
                 if (ItemsMessage[0].id == 1 && ItemsMessage[0].flag == 1 && ItemsMessage[0].VersionName != appVersion)
                 {
-                    string Msg = ItemsMessage[0].message;
-                    await DisplayAlert("", Msg, "موافق");
+                    await DisplayAlert("", ItemsMessage[0].message, "موافق");
                     Device.OpenUri(new Uri("market://details?id=com.wahabank.brabetia"));
                     DependencyService.Get<IAndroidMethods>().CloseApp();
                     return;
@@ -65,8 +64,7 @@ namespace BrabeTia.View.Master
                 }
                 if (ItemsMessage[1].flag == 1)
                 {
-                    string Msg = ItemsMessage[1].message;
-                    await DisplayAlert("", Msg, "موافق");
+                    await DisplayAlert("", ItemsMessage[1].message, "موافق");
                 }
             }
             catch (Exception)
@@ -79,11 +77,11 @@ namespace BrabeTia.View.Master
             // The bearer token is read on every call, so it must already be set by login before
             // Home is built.
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Setting.accesstoken);
-            Message legitimacys = new Message();
+            Message message = new Message();
 
             Uri methodUri = new Uri(Setting.Url + "/ApiMessage");
 
-            var content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(legitimacys), Encoding.UTF8, "application/json");
+            var content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(message), Encoding.UTF8, "application/json");
 
             var response = await client.PostAsync(methodUri, content);
 
