@@ -12,9 +12,7 @@ namespace BrabeTia.View.Master
             InitializeComponent();
             Name.Text = BrabeTia.View.User.Login.CustomerName;
             Branch.Text = BrabeTia.View.User.Login.BranchName;
-            // Parsing as int drops leading zeros; throws if the value is empty, non-numeric or
-            // beyond int range.
-            AccountNum.Text = int.Parse(BrabeTia.View.User.Login.AccountNumc.ToString()).ToString();
+            AccountNum.Text = BrabeTia.View.User.Login.AccountNumc.ToString();
         }
     }
 }
