@@ -55,9 +55,9 @@ namespace BrabeTia.View.Master
         {
             // SelectedItem comes from menuList, the list's only item source, so it is a
             // MasterPageItem.
-            var x = (MasterPageItem)e.SelectedItem;
+            var item = (MasterPageItem)e.SelectedItem;
 
-            var page = x.Title;
+            var page = item.Title;
             // These titles must match the Title strings set in the constructor exactly, since the
             // page to open is chosen by comparing the visible text.
             if (page == "الرئيسية")

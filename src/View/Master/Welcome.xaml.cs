@@ -21,7 +21,7 @@ namespace BrabeTia.View.Master
         /// </summary>
         protected void OnIncorrectAnswerInvoked(object sender, EventArgs e)
         {
-            Navigation.PushModalAsync(new View.User.Login()); ;
+            Navigation.PushModalAsync(new View.User.Login());
         }
     }
 }
