@@ -164,7 +164,7 @@ namespace BrabeTia.Model
                     var resul = await response.Content.ReadAsStringAsync();
                     // errCh becomes 100 only after the parse succeeds, so 100 always comes with a
                     // fresh CradCheck.
-                    Login.CradCheck = int.Parse(resul.ToString());
+                    Login.CradCheck = int.Parse(resul);
                     Login.errCh = 100;
                 }
                 else

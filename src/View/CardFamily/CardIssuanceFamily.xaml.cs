@@ -15,9 +15,7 @@ namespace BrabeTia.View.CardFamily
 			InitializeComponent ();
           
 
-            // The count is parsed as a whole number and turned back into text, so a value like
-            // "04" is shown as "4". Any non-integer text throws here and the page is not built.
-            FamilyCount.Text = Int32.Parse(User.Login.familyCountc.ToString()).ToString();
+            FamilyCount.Text = User.Login.familyCountc.ToString();
             
 
 

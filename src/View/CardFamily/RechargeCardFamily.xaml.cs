@@ -12,9 +12,7 @@ namespace BrabeTia.View.CardFamily
         public RechargeCardFamily()
         {
             InitializeComponent();
-            // int.Parse round-trips the value so a non-numeric familyCountc throws here in the
-            // constructor, before the page shows; the entry is read-only and MaxLength 2.
-            FamilyCount.Text = int.Parse(User.Login.familyCountc.ToString()).ToString() ;
+            FamilyCount.Text = User.Login.familyCountc.ToString() ;
         }
 
         [Obsolete]

@@ -19,15 +19,14 @@ namespace BrabeTia.View.CardLocal
         public static int CardTypeID = 0;
         public static int ReplayState = 0;
         /// <summary>
-        /// Header labels come from the signed-in session. AccountNumc is parsed as an int and
-        /// printed again, which drops leading zeros: 00123 becomes 123.
+        /// Header labels come from the signed-in session.
         /// </summary>
         public Request()
         {
             InitializeComponent();
             Name.Text = BrabeTia.View.User.Login.CustomerName;
             Branch.Text = BrabeTia.View.User.Login.BranchName;
-            AccountNum.Text = int.Parse(BrabeTia.View.User.Login.AccountNumc.ToString()).ToString();
+            AccountNum.Text = BrabeTia.View.User.Login.AccountNumc.ToString();
             UserDialogs.Instance.ShowLoading("جاري تحميل الطلبات ");
           RefreshData();
             UserDialogs.Instance.HideLoading();

@@ -59,7 +59,7 @@ namespace BrabeTia.View.CardTravel
                         var TLog = new Model.TravelL
                         {
                             CustomerID = User.Login.CustomerID,
-                            amount = Convert.ToDecimal(int.Parse(Amount.Text.ToString())),
+                            amount = int.Parse(Amount.Text),
 
                         };
                         var msg = "يجب قراءة والموافقة على الأتفاقية تعتبر هذه الأتفاقية عقد قانوني بينك وبين المصرف" 

@@ -172,9 +172,7 @@ namespace BrabeTia.View.Replacement
                 // card number is still sent.
                 if (ReasonTXT.SelectedItem.ToString() == "إنتهاء صلاحية" || ReasonTXT.SelectedItem.ToString() == "فقدان PIN")
                 {
-                    // int.Parse of the length's string form is just the length, so this rejects
-                    // null and empty text.
-                    if (CardNoTXT.Text == null || int.Parse(CardNoTXT.Text.Length.ToString()) == 0)
+                    if (CardNoTXT.Text == null || CardNoTXT.Text.Length == 0)
                     {
                         if (_istapped)
                             return;
@@ -205,7 +203,7 @@ namespace BrabeTia.View.Replacement
                     _istapped = false;
                     return;
                 }
-                if (NotesTXT.Text == null || int.Parse(NotesTXT.Text.Length.ToString()) == 0)
+                if (NotesTXT.Text == null || NotesTXT.Text.Length == 0)
                 {
                     if (_istapped)
                         return;
