@@ -35,8 +35,7 @@ namespace BrabeTia.View.CardFamily
                     await DisplayAlert("", "يرجى ادخال أخر أربعة أرقام", "موافق");
                     return;
                 }
-                var check = Model.NetworkCheck.IsInternet();
-                if (check == true)
+                if (Model.NetworkCheck.IsInternet())
                 {
                     Model.FamilyRe FamilyRe = new Model.FamilyRe()
                     {
