@@ -20,8 +20,6 @@ namespace BrabeTia.View.CardTravel
         /// </summary>
         private bool _istapped;
 
-        #nullable disable
-
         public CardIssuanceTravel()
         {
             InitializeComponent();
@@ -34,7 +32,6 @@ namespace BrabeTia.View.CardTravel
         [Obsolete]
         private async void Button_Clicked(object sender, EventArgs e)
         {           
-            #nullable disable
             try
             {              
                 if (Amount.Text.Length != 0)
