@@ -48,7 +48,7 @@ namespace BrabeTia.View.CardFamily
 
                 // Each card condition sits on its own line, joined with Environment.NewLine, so
                 // the agreement popup can list them one per line.
-                string typ = "يجب قراءة والموافقة على الأتفاقية تعتبر هذه الأتفاقية عقد قانوني بينك وبين المصرف" + Environment.NewLine
+                string message = "يجب قراءة والموافقة على الأتفاقية تعتبر هذه الأتفاقية عقد قانوني بينك وبين المصرف" + Environment.NewLine
                    + "يجب أن تكون من ارباب الاسر حتى يمكنك الحصول على بطاقة العائلة ." + Environment.NewLine
                    + "يجب أن يكون حسابك  بالدينار الليبي مفعل ورصيدك كافي لخصم عمولة الأصدار والشحن 77 دينار ." + Environment.NewLine
                    + "يجب أن يكون لديك حساب بعملة الدولار مخصص للارباب الاسر واستكملت اجراءات شراء العملة ." + Environment.NewLine
@@ -58,7 +58,7 @@ namespace BrabeTia.View.CardFamily
 
                 // The agreement popup gets the family record holding only the customer ID, plus
                 // the terms text, and opens with animation.
-                await PopupNavigation.Instance.PushAsync(new User.Agreement(family, typ), true);
+                await PopupNavigation.Instance.PushAsync(new User.Agreement(family, message), true);
             }
             else
             {

@@ -29,7 +29,7 @@ namespace BrabeTia.View.CardLocal
                 {
                     if (NetworkCheck.IsInternet())
                     {
-                              Local iFOfEdit = new Local() { CustomerID = User.Login.CustomerID }; 
+                              Local local = new Local() { CustomerID = User.Login.CustomerID }; 
                         // Repeats the terms shown in the page's labels, including the 50 LYD
                         // issuance fee; keep both in step.
                         string bodyAgreement = "يجب قراءة" + "والموافقة على الأتفاقية تعتبر هذه الأتفاقية عقد قانوني بينك وبين المصرف لشراء البطاقة المحلية" + Environment.NewLine +
@@ -37,7 +37,7 @@ namespace BrabeTia.View.CardLocal
                                                                  "استلام البطاقة شخصياً وارفاق أثبات شخصي عند الاستلام في الفرع الذي به حسابك  .";
                         if (_istapped) return;
             _istapped = true;
-                await PopupNavigation.PushAsync(new Agreement(iFOfEdit, bodyAgreement), true);
+                await PopupNavigation.PushAsync(new Agreement(local, bodyAgreement), true);
                         _istapped = false;
                     }
                     else

@@ -57,12 +57,12 @@ namespace BrabeTia.View.CardLocal
 
             // Only id is set on the request body; the server uses it to return the list for that
             // customer.
-            CustomerList vpn = new CustomerList();
+            CustomerList customer = new CustomerList();
 
-            vpn.id = BrabeTia.View.User.Login.CustomerID;
+            customer.id = BrabeTia.View.User.Login.CustomerID;
             var uri = new Uri(BrabeTia.Model.Setting.Url + "/CustomerListCard");
 
-            var content = new StringContent(JsonConvert.SerializeObject(vpn), Encoding.UTF8, "application/json");
+            var content = new StringContent(JsonConvert.SerializeObject(customer), Encoding.UTF8, "application/json");
             var response = await client.PostAsync(uri, content);
             ItemsCusomer = JsonConvert.DeserializeObject<List<CustomerList>>(await response.Content.ReadAsStringAsync());
             // An empty list hides the list and its frame and shows the no-requests message

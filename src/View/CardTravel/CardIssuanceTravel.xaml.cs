@@ -53,7 +53,7 @@ namespace BrabeTia.View.CardTravel
                     {
                         // The amount is parsed as an int, so only whole values reach the request;
                         // for example "250" becomes 250m.
-                        var TLog = new Model.TravelL
+                        var travel = new Model.TravelL
                         {
                             CustomerID = User.Login.CustomerID,
                             amount = int.Parse(Amount.Text),
@@ -67,7 +67,7 @@ namespace BrabeTia.View.CardTravel
                         if (_istapped) return; _istapped = true;
                         // This page submits nothing itself. The request and the terms text are
                         // handed to Agreement.
-                        await PopupNavigation.PushAsync( new Agreement(TLog, msg));
+                        await PopupNavigation.PushAsync( new Agreement(travel, msg));
                         _istapped = false;                      
                     }
                     else
