@@ -137,7 +137,7 @@ namespace BrabeTia.Model
         /// Expects the body to be a bare integer; a non-numeric body makes int.Parse throw, and
         /// like any other exception sets Login.errCh to 0, leaving Login.CradCheck unchanged.
         /// </summary>
-        public static async Task CradIssuanceCheck(string cards)
+        public static async Task CardIssuanceCheck(string cards)
         {
             var uri = new Uri(Setting.Url + "/CardFamilyTravelCheck");
             try
@@ -181,7 +181,7 @@ namespace BrabeTia.Model
         /// Sets errCh to 100 with CradCheck from the first row, 1 when the body is "1", 2 on a
         /// non-success status, or 0 on any exception; an empty list leaves errCh unchanged.
         /// </summary>
-        public static async Task RechargeCradCheck(string cards)
+        public static async Task RechargeCardCheck(string cards)
         {
             var uri = new Uri(Setting.Url + "/RechargeFamilyTravelCheck");
             try

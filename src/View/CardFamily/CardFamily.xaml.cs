@@ -93,7 +93,7 @@ namespace BrabeTia.View.CardFamily
                 }
                 // Reuses Login.errCh, so the two errCh checks below test this call's result, not
                 // the one from CheckServiceIFActive.
-                await CradCheck.CradIssuanceCheck("3");
+                await CradCheck.CardIssuanceCheck("3");
                 if (Login.errCh == 0)
                 {
                     if (_istapped)
@@ -146,7 +146,7 @@ namespace BrabeTia.View.CardFamily
         CardIssuanceFamily CardIssuanceFamily = new CardIssuanceFamily();
 
         /// <summary>
-        /// Same sequence as newFmailyCard_Tapped, using RechargeCradCheck for the last check. After
+        /// Same sequence as newFmailyCard_Tapped, using RechargeCardCheck for the last check. After
         /// all checks pass it still shows the service-stopped alert and never goes on, so every
         /// path ends in an alert.
         /// </summary>
@@ -195,7 +195,7 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return;
                 }
-                await CradCheck.RechargeCradCheck("3");
+                await CradCheck.RechargeCardCheck("3");
                 if (Login.errCh == 0)
                 {
                     if (_istapped)
