@@ -18,12 +18,12 @@ namespace BrabeTia.View.Request
         public static int ReplayState;
         public static List<CustomerList> ItemsCusomer;
         public static List<CustomerList_ByCardTypID> ItemsCustomer;
-        int IDCard;
+        int cardType;
 
         public Request(int CardType)
         {
             InitializeComponent();
-            IDCard = CardType;
+            cardType = CardType;
             UserDialogs.Instance.ShowLoading("جاري تحميل الطلبات ");
             // RefreshData is async void and is not awaited, so the request is still in flight
             // here. HideLoading runs at once, and RefreshData shows and hides its own loading
@@ -62,7 +62,7 @@ namespace BrabeTia.View.Request
                 DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("Bearer", Setting.accesstoken) },
                 BaseAddress = uri
             };
-            StringContent content = new StringContent(JsonConvert.SerializeObject(new CardIssuance_Check { CustomerID = User.Login.CustomerID, CardTypeID = IDCard }), System.Text.Encoding.UTF8, "application/json");
+            StringContent content = new StringContent(JsonConvert.SerializeObject(new CardIssuance_Check { CustomerID = User.Login.CustomerID, CardTypeID = cardType }), System.Text.Encoding.UTF8, "application/json");
             // A non-success status changes nothing on the page. The list keeps whatever it showed
             // before.
             HttpResponseMessage response = await client.PostAsync(client.BaseAddress, content);
@@ -77,36 +77,36 @@ namespace BrabeTia.View.Request
                     // Every card type not listed below shows the whole unfiltered list. For the
                     // listed types, CardTypeID.Value throws when an entry has no CardTypeID.
                     ListViewItem.ItemsSource = customers;
-                    if (IDCard == 1)
+                    if (cardType == 1)
                     {
 
                         ListViewItem.ItemsSource = customers.Where(x => x.CardTypeID.Value == 1);
                     }
-                    if (IDCard == 2)
+                    if (cardType == 2)
                     {
                         ListViewItem.ItemsSource = customers.Where(x => x.CardTypeID.Value == 2);
                     }
-                    if (IDCard == 3)
+                    if (cardType == 3)
                     {
                         ListViewItem.ItemsSource = customers.Where(x => x.CardTypeID.Value == 3);
                     }
-                    if (IDCard == 7)
+                    if (cardType == 7)
                     {
                         ListViewItem.ItemsSource = customers.Where(x => x.CardTypeID.Value == 7);
                     }
-                    if (IDCard == 8)
+                    if (cardType == 8)
                     {
                         ListViewItem.ItemsSource = customers.Where(x => x.CardTypeID.Value == 8);
                     }
-                    if (IDCard == 9)
+                    if (cardType == 9)
                     {
                         ListViewItem.ItemsSource = customers.Where(x => x.CardTypeID.Value == 9);
                     }
-                    if (IDCard == 10)
+                    if (cardType == 10)
                     {
                         ListViewItem.ItemsSource = customers.Where(x => x.CardTypeID.Value == 10);
                     }
-                    if (IDCard == 15)
+                    if (cardType == 15)
                     {
                         ListViewItem.ItemsSource = customers.Where(x => x.CardTypeID.Value == 15);
                     }
