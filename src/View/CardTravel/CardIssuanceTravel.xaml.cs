@@ -34,13 +34,8 @@ namespace BrabeTia.View.CardTravel
         {           
             try
             {              
-                if (Amount.Text.Length != 0)
-                {
-                    var i = Amount.Text;
-                }
                 // The accepted range is 1 to 10000 inclusive. Empty, non-numeric or decimal text
-                // makes int.Parse throw, which lands in the catch below. A null Text already
-                // throws at the Length check.
+                // makes int.Parse throw, which lands in the catch below, as does a null Text.
                 if (int.Parse(Amount.Text) <= 0 || int.Parse(Amount.Text) > 10000)
                 {
                     if (_istapped) return; _istapped = true;
