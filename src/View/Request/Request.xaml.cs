@@ -33,10 +33,10 @@ namespace BrabeTia.View.Request
             // Converts the screen height from pixels to device-independent units, the units
             // HeightRequest uses. For example, 2400 px at density 3 gives 800 units, and 450 after
             // subtracting 350.
-            var Height = DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density;
-            Height -= 350;
+            var height = DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density;
+            height -= 350;
             
-            FrameList.HeightRequest = Height;
+            FrameList.HeightRequest = height;
         }
         /// <summary>
         /// A failure of the awaited call, such as a lost connection, is caught here: the list keeps
