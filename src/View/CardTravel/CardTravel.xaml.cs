@@ -15,7 +15,7 @@ namespace BrabeTia.View.CardTravel
         /// Shared by every handler: while one alert is open, further taps on any tile return at
         /// once instead of stacking another alert. It is cleared after each alert closes.
         /// </summary>
-        bool _istapped2;
+        bool _istapped;
 
         /// <summary>
         /// Each form is built once with the page and that same instance is pushed on every tap, so
@@ -41,11 +41,11 @@ namespace BrabeTia.View.CardTravel
                 View.User.Login.errCh = 0;
                 if (View.User.Login.NIDc == null)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "هذه الخدمة متوفرة لحاملي الجنسية الليبية فقط", "موافق");
-                    _istapped2 = false;
+                    _istapped = false;
                     return;
                 }
 
@@ -58,39 +58,39 @@ namespace BrabeTia.View.CardTravel
                 // go on to the active test.
                 if (View.User.Login.errCh == 0)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "خطاء في العملية", "موافق");
-                    _istapped2 = false;
+                    _istapped = false;
                     return;
                 }
                 else if (View.User.Login.errCh == 2)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "خطاء في العملية", "موافق");
-                    _istapped2 = false;
+                    _istapped = false;
                     return;
                 }
                 else if (View.User.Login.CradIsActive == false)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "الخدمة متوقفة حاليا", "موافق");
-                    _istapped2 = false;
+                    _istapped = false;
                     return;
                 }
             }
             else
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "لا يوجد اتصال بالانترنت", "موافق");
-                _istapped2 = false;
+                _istapped = false;
                 return;
             }
 
@@ -100,14 +100,14 @@ namespace BrabeTia.View.CardTravel
             await CardVisaFamilyTravel.CardVisaCheck(View.User.Login.CustomerID, 1);
             if (View.User.Login.error == "-2T")
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "لديك طلب مسبقا قيد الإنتظار او تحت الإجراء", "موافق");
                 // Reset to the string "null", not to null, so a later check does not see this code
                 // again.
                 View.User.Login.error = "null";
-                _istapped2 = false;
+                _istapped = false;
                 return;
             }
 
@@ -134,11 +134,11 @@ namespace BrabeTia.View.CardTravel
                 View.User.Login.errCh = 0;
                 if (View.User.Login.NIDc == null)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "هذه الخدمة متوفرة لحاملي الجنسية الليبية فقط", "موافق");
-                    _istapped2 = false;
+                    _istapped = false;
                     return;
                 }
 
@@ -146,42 +146,42 @@ namespace BrabeTia.View.CardTravel
                 await CradCheck.CheckServiceIFActive(1, 2, 2, View.User.Login.BranchID);
                 if (View.User.Login.errCh == 0)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "خطاء في العملية", "موافق");
                     View.User.Login.errCh = -1;
-                    _istapped2 = false;
+                    _istapped = false;
                     return;
                 }
                 else if (View.User.Login.errCh == 2)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "خطاء في العملية", "موافق");
                     View.User.Login.errCh = -1;
-                    _istapped2 = false;
+                    _istapped = false;
                     return;
                 }
                 else if (View.User.Login.CradIsActive == false)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "الخدمة متوقفة حاليا", "موافق");
-                    _istapped2 = false;
+                    _istapped = false;
 
                     return;
                 }
             }
             else
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "لا يوجد اتصال بالانترنت", "موافق");
-                _istapped2 = false;
+                _istapped = false;
 
                 return;
             }
@@ -190,22 +190,22 @@ namespace BrabeTia.View.CardTravel
             await CardVisaFamilyTravel.RechargeVisaCheck(View.User.Login.CustomerID, 1);
             if (View.User.Login.error == "-4T")
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "لا يمكنك طلب شحن بطاقة لأنه ليس لديك بطاقة مسبقا !", "موافق");
                 View.User.Login.error = "null";
-                _istapped2 = false;
+                _istapped = false;
                 return;
             }
             else if (View.User.Login.error == "-3TT")
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "لقد قمت بإستنفاذ الحد الأقصى لشحن البطاقة خلال هذه السنة ", "موافق");
                 View.User.Login.error = "null";
-                _istapped2 = false;
+                _istapped = false;
                 return;
             }
             // Login.OK is not cleared in this handler. An "OK" left by an earlier call still lets
@@ -213,12 +213,12 @@ namespace BrabeTia.View.CardTravel
             await CardVisaFamilyTravel.TravelCheckIfRequest(View.User.Login.CustomerID);
             if (View.User.Login.error == "-2T")
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "لديك طلب مسبقا قيد الإنتظار او تحت الإجراء", "موافق");
                 View.User.Login.error = "null";
-                _istapped2 = false;
+                _istapped = false;
                 return;
             }
             else if (View.User.Login.OK == "OK")
@@ -249,75 +249,75 @@ namespace BrabeTia.View.CardTravel
                 await CradCheck.CheckServiceIFActive(1, 3, 2, View.User.Login.BranchID);
                 if (View.User.Login.errCh == 0)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "خطاء في العملية", "موافق");
                     View.User.Login.errCh = -1;
-                    _istapped2 = false;
+                    _istapped = false;
                     return;
                 }
                 else if (View.User.Login.errCh == 2)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "خطاء في العملية", "موافق");
                     View.User.Login.errCh = -1;
-                    _istapped2 = false;
+                    _istapped = false;
                     return;
                 }
                 else if (View.User.Login.CradIsActive == false)
                 {
-                    if (_istapped2)
+                    if (_istapped)
                         return;
-                    _istapped2 = true;
+                    _istapped = true;
                     await DisplayAlert("", "الخدمة متوقفة حاليا", "موافق");
-                    _istapped2 = false;
+                    _istapped = false;
 
                     return;
                 }
             }
             else
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "لا يوجد اتصال بالانترنت", "موافق");
-                _istapped2 = false;
+                _istapped = false;
 
                 return;
             }
             await CardVisaFamilyTravel.RechargeVisaCheck(View.User.Login.CustomerID, 1);
             if (View.User.Login.error == "-4T")
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "لا يمكنك طلب إصدار بطاقة بديلة لأنه ليس لديك بطاقة مسبقا !", "موافق");
                 View.User.Login.error = "null";
-                _istapped2 = false;
+                _istapped = false;
                 return;
             }
             // Here the form opens in the else branch regardless of Login.OK.
             await Model.Replacement.CheckHaveRequest(View.User.Login.CustomerID, 1);
             if (View.User.Login.error == "-2T")
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "لقد قمت بطلب بطاقة مسبقا !", "موافق");
                 View.User.Login.error = "null";
-                _istapped2 = false;
+                _istapped = false;
                 return;
             }
             else if (View.User.Login.NIDc == null)
             {
-                if (_istapped2)
+                if (_istapped)
                     return;
-                _istapped2 = true;
+                _istapped = true;
                 await DisplayAlert("", "هذه الخدمة متوفرة لحاملي الجنسية الليبية فقط", "موافق");
-                _istapped2 = false;
+                _istapped = false;
                 return;
             }
 
