@@ -20,8 +20,6 @@ namespace BrabeTia.View.CardTravel
         /// </summary>
         private bool _istapped;
 
-        #nullable disable
-
         public CardIssuanceTravel()
         {
             InitializeComponent();
@@ -34,16 +32,10 @@ namespace BrabeTia.View.CardTravel
         [Obsolete]
         private async void Button_Clicked(object sender, EventArgs e)
         {           
-            #nullable disable
             try
             {              
-                if (Amount.Text.Length != 0)
-                {
-                    var i = Amount.Text;
-                }
                 // The accepted range is 1 to 10000 inclusive. Empty, non-numeric or decimal text
-                // makes int.Parse throw, which lands in the catch below. A null Text already
-                // throws at the Length check.
+                // makes int.Parse throw, which lands in the catch below, as does a null Text.
                 if (int.Parse(Amount.Text) <= 0 || int.Parse(Amount.Text) > 10000)
                 {
                     if (_istapped) return; _istapped = true;
@@ -56,10 +48,10 @@ namespace BrabeTia.View.CardTravel
                     {
                         // The amount is parsed as an int, so only whole values reach the request;
                         // for example "250" becomes 250m.
-                        var TLog = new Model.TravelL
+                        var travel = new Model.TravelL
                         {
                             CustomerID = User.Login.CustomerID,
-                            amount = Convert.ToDecimal(int.Parse(Amount.Text.ToString())),
+                            amount = int.Parse(Amount.Text),
 
                         };
                         var msg = "يجب قراءة والموافقة على الأتفاقية تعتبر هذه الأتفاقية عقد قانوني بينك وبين المصرف" 
@@ -70,7 +62,7 @@ namespace BrabeTia.View.CardTravel
                         if (_istapped) return; _istapped = true;
                         // This page submits nothing itself. The request and the terms text are
                         // handed to Agreement.
-                        await PopupNavigation.PushAsync( new Agreement(TLog, msg));
+                        await PopupNavigation.PushAsync( new Agreement(travel, msg));
                         _istapped = false;                      
                     }
                     else
