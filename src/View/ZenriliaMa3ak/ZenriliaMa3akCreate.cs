@@ -46,7 +46,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
             cardNoLabel.IsVisible = true;
             cardNoPhone.IsVisible = true;
             cardNoPhone.MaxLength = 4;
-            // Lines 44 to 56 set NoCard.IsEnabled again, so this line has no lasting effect.
+            // The check below sets NoCard.IsEnabled again, so this line has no lasting effect.
             NoCard.IsEnabled = false;
             IssueCardTypeID = 2;
             if (ZenriliaMa3ak.HasLocalCard == 0)
