@@ -45,47 +45,47 @@ namespace BrabeTia.View.Tadawul
                 // something the user typed.
                 if (PhoneNumber.Text.Length != 10)
                 {
-                    if (_istapped) return; _istapped = true;//'1
-                    await DisplayAlert("", "رقم الموبايل يجب ان يتكون من 10 ارقام", "موافق");//'2
-                    _istapped = false;//'3
+                    if (_istapped) return; _istapped = true;
+                    await DisplayAlert("", "رقم الموبايل يجب ان يتكون من 10 ارقام", "موافق");
+                    _istapped = false;
                     return;
                 }
                 if (PAN_No.Text == null || PAN_No.Text == "")
                 {
-                    if (_istapped) return; _istapped = true;//'1
-                    await DisplayAlert("", "يرجى ادخال رقم البطاقة", "موافق");//'2
-                    _istapped = false;//'3
+                    if (_istapped) return; _istapped = true;
+                    await DisplayAlert("", "يرجى ادخال رقم البطاقة", "موافق");
+                    _istapped = false;
                     return;
                 }
                 if (PAN_No.Text.Length != 16)
                 {
-                    if (_istapped) return; _istapped = true;//'1
-                    await DisplayAlert("", "يرجى ادخال رقم البطاقة كامل", "موافق");//'2
-                    _istapped = false;//'3
+                    if (_istapped) return; _istapped = true;
+                    await DisplayAlert("", "يرجى ادخال رقم البطاقة كامل", "موافق");
+                    _istapped = false;
                     return;
                 }
                 if (Amount.Text == null || Amount.Text == "")
                 {
-                    if (_istapped) return; _istapped = true;//'1
-                    await DisplayAlert("", "يرجى ادخال القيمة", "موافق");//'2
-                    _istapped = false;//'3
+                    if (_istapped) return; _istapped = true;
+                    await DisplayAlert("", "يرجى ادخال القيمة", "موافق");
+                    _istapped = false;
                     return;
                 }
                 // A non-numeric entry such as "12a" throws here and ends in the generic alert in
                 // the catch block. With MaxLength 5 the text can never overflow an int.
                 if (int.Parse(Amount.Text) < 100)
                 {
-                    if (_istapped) return; _istapped = true;//'1
-                    await DisplayAlert("", "يجب ان تكون القيمه اكبر من 100 وألا تتجاوز القيمة 10000 دينار", "موافق");//'2
-                    _istapped = false;//'3
+                    if (_istapped) return; _istapped = true;
+                    await DisplayAlert("", "يجب ان تكون القيمه اكبر من 100 وألا تتجاوز القيمة 10000 دينار", "موافق");
+                    _istapped = false;
                     return;
                 }
                 // Accepted amounts run from 100 to 10000 inclusive, so both 100 and 10000 pass.
                 if (int.Parse(Amount.Text) > 10000)
                 {
-                    if (_istapped) return; _istapped = true;//'1
-                    await DisplayAlert("", "يجب ان تكون القيمه اكبر من 100 وألا تتجاوز القيمة 10000 دينار", "موافق");//'2
-                    _istapped = false;//'3
+                    if (_istapped) return; _istapped = true;
+                    await DisplayAlert("", "يجب ان تكون القيمه اكبر من 100 وألا تتجاوز القيمة 10000 دينار", "موافق");
+                    _istapped = false;
                     return;
                 }
                 if (NetworkCheck.IsInternet())
@@ -96,10 +96,10 @@ namespace BrabeTia.View.Tadawul
                     await CradCheck.CheckService(9);
                     if (Login.error == "1MG")
                     {
-                        if (_istapped) return; _istapped = true;//'1
-                        await DisplayAlert("", "هذه الخدمة متوقفة حاليا", "موافق");//'2
+                        if (_istapped) return; _istapped = true;
+                        await DisplayAlert("", "هذه الخدمة متوقفة حاليا", "موافق");
                         Login.error = "null";
-                        _istapped = false;//'3
+                        _istapped = false;
                         return;
                     }  
                     // Must run before the recharge object is built. TadawulIssuanceID is read from
@@ -107,10 +107,10 @@ namespace BrabeTia.View.Tadawul
                     await BrabeTia.Model.Tadawul.TadawulCheckIfHadCard(Login.CustomerID);
                     if (Login.error == "-3")
                     {
-                        if (_istapped) return; _istapped = true;//'1
-                        await DisplayAlert("", "يرجى طلب إصدار البطاقة أولاً", "موافق");//'2
+                        if (_istapped) return; _istapped = true;
+                        await DisplayAlert("", "يرجى طلب إصدار البطاقة أولاً", "موافق");
                         Login.error = "null";
-                        _istapped = false;//'3
+                        _istapped = false;
                         return;
                     }
                     
@@ -125,22 +125,22 @@ namespace BrabeTia.View.Tadawul
                     string Sub = " ";
                     // The flag stays set until the awaited push returns. Taps made before then do
                     // not open a second agreement popup.
-                    if (_istapped) return; _istapped = true;//'1
-                    await Navigation.PushPopupAsync(new Agreement(rechargeinfo, Sub), true);//'2
-                    _istapped = false;//'3
+                    if (_istapped) return; _istapped = true;
+                    await Navigation.PushPopupAsync(new Agreement(rechargeinfo, Sub), true);
+                    _istapped = false;
                 }
                 else
                 {
-                    if (_istapped) return; _istapped = true;//'1
-                    await DisplayAlert("", "لا يوجد اتصال بالانترنت", "موافق");//'2
-                    _istapped = false;//'3
+                    if (_istapped) return; _istapped = true;
+                    await DisplayAlert("", "لا يوجد اتصال بالانترنت", "موافق");
+                    _istapped = false;
                 }
             }
             catch (Exception ex)
             {
-                if (_istapped) return; _istapped = true;//'1
-                await DisplayAlert("", "حدث خطأ يرجى التأكد من ادخال الحقول", "موافق");//'2
-                _istapped = false;//'3
+                if (_istapped) return; _istapped = true;
+                await DisplayAlert("", "حدث خطأ يرجى التأكد من ادخال الحقول", "موافق");
+                _istapped = false;
             }
 
         }
