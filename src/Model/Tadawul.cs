@@ -39,12 +39,12 @@ namespace BrabeTia.Model
                 };
                 // Only CustomerID is set. The other fields still serialize, with TadawulIssuanceID
                 // as 0 and the nullable fields as null.
-                var json0 = new Tadawul_Check
+                var request = new Tadawul_Check
                 {
                     CustomerID = CustomerID,
 
                 };
-                var json = JsonConvert.SerializeObject(json0);
+                var json = JsonConvert.SerializeObject(request);
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 var response = await client.PostAsync(client.BaseAddress, content);
                 if (response.IsSuccessStatusCode)
@@ -55,10 +55,10 @@ namespace BrabeTia.Model
                     // status does the same.
                     if (JsonResult != "1")
                     {
-                        var worstStock = JsonConvert.DeserializeObject<List<Tadawul_Check>>(JsonResult);
+                        var records = JsonConvert.DeserializeObject<List<Tadawul_Check>>(JsonResult);
                         // No pending request, whether the list is null or empty, gives "OK". Any
                         // entry gives "-2T".
-                        if (worstStock == null || worstStock.Count == 0)
+                        if (records == null || records.Count == 0)
                         {
                             Login.OK = "OK";
                         }
@@ -96,12 +96,12 @@ namespace BrabeTia.Model
                 };
                 // In a new expression this name binds to the record type, not to the enclosing
                 // method.
-                var json0 = new TadawulCheckIfHadCard
+                var request = new TadawulCheckIfHadCard
                 {
                     CustomerID = CustomerID,
 
                 };
-                var json = JsonConvert.SerializeObject(json0);
+                var json = JsonConvert.SerializeObject(request);
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 var response = await client.PostAsync(client.BaseAddress, content);
                 if (response.IsSuccessStatusCode)
@@ -110,10 +110,10 @@ namespace BrabeTia.Model
 
                     if (JsonResult != "1")
                     {
-                        var worstStock = JsonConvert.DeserializeObject<List<TadawulCheckIfHadCard>>(JsonResult);
-                        if (worstStock != null && worstStock.Count != 0)
+                        var records = JsonConvert.DeserializeObject<List<TadawulCheckIfHadCard>>(JsonResult);
+                        if (records != null && records.Count != 0)
                         {
-                            TadawulCheckHadCard=worstStock;
+                            TadawulCheckHadCard=records;
                             // Only the first entry's ID reaches the screen, in the order the
                             // server sent it. The rest stay in TadawulCheckHadCard.
                             BrabeTia.View.Tadawul.Tadawul.TadawulIssuanceID = TadawulCheckHadCard[0].TadawulIssuanceID;
@@ -151,12 +151,12 @@ namespace BrabeTia.Model
                     DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("Bearer", Setting.accesstoken) },
                     BaseAddress = uri
                 };
-                var json0 = new TadawulCheckIfHadCard
+                var request = new TadawulCheckIfHadCard
                 {
                     CustomerID = CustomerID,
 
                 };
-                var json = JsonConvert.SerializeObject(json0);
+                var json = JsonConvert.SerializeObject(request);
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 var response = await client.PostAsync(client.BaseAddress, content);
                 if (response.IsSuccessStatusCode)
@@ -165,9 +165,9 @@ namespace BrabeTia.Model
 
                     if (JsonResult != "1")
                     {
-                        var worstStock = JsonConvert.DeserializeObject<List<TadawulRecharge_Check>>(JsonResult);
+                        var records = JsonConvert.DeserializeObject<List<TadawulRecharge_Check>>(JsonResult);
 
-                        if (worstStock == null || worstStock.Count == 0)
+                        if (records == null || records.Count == 0)
                         {
                             // "OK1" is kept apart from "OK" so a screen can tell that this check
                             // passed and not one of the others.
