@@ -56,10 +56,10 @@ namespace BrabeTia.Model
                 })
                 {
                     // call post method with task
-                    StringContent strycontent = new StringContent(JsonConvert.SerializeObject(new GiftCard() { CustomerID = CustomerID }), Encoding.UTF8, "application/json");
+                    StringContent content = new StringContent(JsonConvert.SerializeObject(new GiftCard() { CustomerID = CustomerID }), Encoding.UTF8, "application/json");
                     // The client's BaseAddress is the full endpoint, so the post goes to it
                     // directly.
-                    HttpResponseMessage response = await oHttpClient.PostAsync(oHttpClient.BaseAddress, strycontent);
+                    HttpResponseMessage response = await oHttpClient.PostAsync(oHttpClient.BaseAddress, content);
                     //get response in case sucess
                     if (response.IsSuccessStatusCode)
                     {
@@ -122,8 +122,8 @@ namespace BrabeTia.Model
                 })
                 {
                     // call post method with task
-                    StringContent strycontent = new StringContent(JsonConvert.SerializeObject(new LocalCard() { CustomerID = CustomerID }), Encoding.UTF8, "application/json");
-                    HttpResponseMessage response = await oHttpClient.PostAsync(oHttpClient.BaseAddress, strycontent);
+                    StringContent content = new StringContent(JsonConvert.SerializeObject(new LocalCard() { CustomerID = CustomerID }), Encoding.UTF8, "application/json");
+                    HttpResponseMessage response = await oHttpClient.PostAsync(oHttpClient.BaseAddress, content);
                     //get response in case sucess
                     if (response.IsSuccessStatusCode)
                     {
@@ -133,13 +133,13 @@ namespace BrabeTia.Model
                         // keep whatever they held before.
                         if (res != "1")
                         {
-                            var rr = JsonConvert.DeserializeObject<List<LocalCard>>(res);
+                            var records = JsonConvert.DeserializeObject<List<LocalCard>>(res);
 
-                            if (rr.Count != 0)
+                            if (records.Count != 0)
                             {
                                 // LocalCardCheck is replaced only when records come back. After an
                                 // empty reply it keeps the previous customer's list.
-                                LocalCardCheck = rr;
+                                LocalCardCheck = records;
                                 if (LocalCardCheck.Count > 0)
                                 {
                                     ZenriliaMa3ak_HomePage.HasLocalCard = 1;
@@ -185,8 +185,8 @@ namespace BrabeTia.Model
                 })
                 {
                     // call post method with task
-                    StringContent strycontent = new StringContent(JsonConvert.SerializeObject(new TadawulCard() { CustomerID = CustomerID }), Encoding.UTF8, "application/json");
-                    HttpResponseMessage response = await oHttpClient.PostAsync(oHttpClient.BaseAddress, strycontent);
+                    StringContent content = new StringContent(JsonConvert.SerializeObject(new TadawulCard() { CustomerID = CustomerID }), Encoding.UTF8, "application/json");
+                    HttpResponseMessage response = await oHttpClient.PostAsync(oHttpClient.BaseAddress, content);
                     //get response in case sucess
                     if (response.IsSuccessStatusCode)
                     {
@@ -194,13 +194,13 @@ namespace BrabeTia.Model
 
                         if (res != "1")
                         {
-                            var rr = JsonConvert.DeserializeObject<List<TadawulCard>>(res);
+                            var records = JsonConvert.DeserializeObject<List<TadawulCard>>(res);
 
-                            if (rr.Count != 0)
+                            if (records.Count != 0)
                             {
                                 // An empty reply leaves TadawulCardCheck unchanged. Only the flag
                                 // is reset to 0.
-                                TadawulCardCheck = rr;
+                                TadawulCardCheck = records;
                                 if (TadawulCardCheck.Count > 0)
                                 {
                                     ZenriliaMa3ak_HomePage.HasTadawulCard = 1;
@@ -243,8 +243,8 @@ namespace BrabeTia.Model
                 })
                 {
                     // call post method with task
-                    StringContent strycontent = new StringContent(JsonConvert.SerializeObject(new MizaSubscribe() { CustomerID = CustomerID }), Encoding.UTF8, "application/json");
-                    HttpResponseMessage response = await oHttpClient.PostAsync(oHttpClient.BaseAddress, strycontent);
+                    StringContent content = new StringContent(JsonConvert.SerializeObject(new MizaSubscribe() { CustomerID = CustomerID }), Encoding.UTF8, "application/json");
+                    HttpResponseMessage response = await oHttpClient.PostAsync(oHttpClient.BaseAddress, content);
                     //get response in case sucess
                     if (response.IsSuccessStatusCode)
                     {
@@ -252,13 +252,13 @@ namespace BrabeTia.Model
 
                         if (res != "1")
                         {
-                            var rr = JsonConvert.DeserializeObject<List<MizaSubscribe>>(res);
+                            var records = JsonConvert.DeserializeObject<List<MizaSubscribe>>(res);
 
-                            if (rr.Count != 0)
+                            if (records.Count != 0)
                             {
                                 // MizaCheck is overwritten only when the list is non-empty. Stale
                                 // entries stay after an empty reply.
-                                MizaCheck = rr;
+                                MizaCheck = records;
                                 if (MizaCheck.Count > 0)
                                 {
                                     ZenriliaMa3ak_HomePage.HasMizaWallet = 1;
