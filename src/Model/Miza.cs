@@ -39,12 +39,12 @@ namespace BrabeTia.Model
                     ,
                     BaseAddress = uri,
                 };
-                MizaSubscribe_Check cardIssuanceCheck = new MizaSubscribe_Check
+                MizaSubscribe_Check check = new MizaSubscribe_Check
                 {
                     CustomerID = CustomerID,
                 };
 
-                var json = JsonConvert.SerializeObject(cardIssuanceCheck);
+                var json = JsonConvert.SerializeObject(check);
                 HttpContent content = new StringContent(json, Encoding.UTF8, "application/json");
                 HttpResponseMessage response = await client.PostAsync(client.BaseAddress, content);
 
