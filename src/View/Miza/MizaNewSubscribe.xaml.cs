@@ -140,7 +140,7 @@ namespace BrabeTia.View.Miza
                                 PhoneNumber = PhoneNumber.Text,
                                 City = City.Text,
                                 Address = Address.Text,
-                                Amount = int.Parse((Amount.Text).ToString()),
+                                Amount = int.Parse(Amount.Text),
                             
                                 CreatedBy = 0
                             };

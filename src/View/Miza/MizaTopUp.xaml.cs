@@ -71,7 +71,7 @@ namespace BrabeTia.View.Miza
                         CustomerID = Login.CustomerID,
                         Name = Login.CustomerName,
                         PhoneNumber = PhoneNumber.Text,
-                        Amount = int.Parse(Amount.Text.ToString()),
+                        Amount = int.Parse(Amount.Text),
                         MizaSubscribeID = Miza.MizaSubscribeID
                     };
                     String Nammdah = "بناء على البيانات الواردة في هذا النموذج تم العمل على تكوين المحفظة الإلكترونية "+Environment.NewLine+
