@@ -92,8 +92,7 @@ namespace BrabeTia.View.Miza
                 }
                 else
                 {
-                    bool IsConnected = Model.NetworkCheck.IsInternet();
-                    if (IsConnected)
+                    if (Model.NetworkCheck.IsInternet())
                     {
                         // CheckService reports through the shared User.Login.error field, so it is
                         // reset to "null" after each handled code to keep a stale value from
