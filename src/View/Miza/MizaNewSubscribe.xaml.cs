@@ -144,12 +144,10 @@ namespace BrabeTia.View.Miza
                                 CreatedBy = 0
                             };
 
-                            string page = " ";
-
                             if (_istapped) return; _istapped = true;
 
                             // The agreement popup owns the actual submission of the built request.
-                            await PopupNavigation.PushAsync(new View.User.Agreement(so,page));
+                            await PopupNavigation.PushAsync(new View.User.Agreement(so, " "));
                             _istapped = false;
                         }
                     }

@@ -122,11 +122,10 @@ namespace BrabeTia.View.Tadawul
                         PAN_No = PAN_No.Text,
                         amount = decimal.Parse(Amount.Text),
                     };
-                    string Sub = " ";
                     // The flag stays set until the awaited push returns. Taps made before then do
                     // not open a second agreement popup.
                     if (_istapped) return; _istapped = true;
-                    await Navigation.PushPopupAsync(new Agreement(rechargeinfo, Sub), true);
+                    await Navigation.PushPopupAsync(new Agreement(rechargeinfo, " "), true);
                     _istapped = false;
                 }
                 else

@@ -92,9 +92,6 @@ namespace BrabeTia.View.Tadawul
                     else
                     {
                         var us = new Model.Tadawul_New() { BranchID = User.Login.BranchID, CustomerID = User.Login.CustomerID };
-                        // A single space, not an empty string, is what this page passes to
-                        // Agreement as its second argument.
-                        string last = " ";
                         if (_istapped)
                         {
                             return;
@@ -102,7 +99,9 @@ namespace BrabeTia.View.Tadawul
                         else
                         {
                             _istapped = true;
-                            await PopupNavigation.PushAsync(new User.Agreement(us, last));
+                            // A single space, not an empty string, is what this page passes to
+                            // Agreement as its second argument.
+                            await PopupNavigation.PushAsync(new User.Agreement(us, " "));
                             _istapped = false;
                             return;
                         }

@@ -229,13 +229,12 @@ namespace BrabeTia.View.ZenriliaMa3ak
                                 Region = Region.Text,
                                 NearestPoint = NearestPoint.Text
                             };
-                            string type = " ";
                             if (_istapped)
                                 return;
                             _istapped = true;
                             // The flag stays set until PushAsync finishes, which blocks a second
                             // popup during the push animation.
-                            await PopupNavigation.PushAsync(new Agreement(giftCard, type));
+                            await PopupNavigation.PushAsync(new Agreement(giftCard, " "));
                             _istapped = false;
                         }
                         else
@@ -253,11 +252,10 @@ namespace BrabeTia.View.ZenriliaMa3ak
                                 Region = Region.Text,
                                 NearestPoint = NearestPoint.Text
                             };
-                            string type = " ";
                             if (_istapped)
                                 return;
                             _istapped = true;
-                            await PopupNavigation.PushAsync(new Agreement(giftCardRecharge, type));
+                            await PopupNavigation.PushAsync(new Agreement(giftCardRecharge, " "));
                             _istapped = false;
                         }
                 }
