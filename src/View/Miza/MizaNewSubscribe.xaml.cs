@@ -126,7 +126,7 @@ namespace BrabeTia.View.Miza
                         }
                         else
                         {
-                            BrabeTia.Model.MizaSubscribe so = new BrabeTia.Model.MizaSubscribe()
+                            BrabeTia.Model.MizaSubscribe subscription = new BrabeTia.Model.MizaSubscribe()
                             {
                                 BranchID = User.Login.BranchID,
                                 CustomerID = User.Login.CustomerID,
@@ -147,7 +147,7 @@ namespace BrabeTia.View.Miza
                             if (_istapped) return; _istapped = true;
 
                             // The agreement popup owns the actual submission of the built request.
-                            await PopupNavigation.PushAsync(new View.User.Agreement(so, " "));
+                            await PopupNavigation.PushAsync(new View.User.Agreement(subscription, " "));
                             _istapped = false;
                         }
                     }

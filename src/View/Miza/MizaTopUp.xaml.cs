@@ -65,7 +65,7 @@ namespace BrabeTia.View.Miza
                 // amount errors first.
                 if (NetworkCheck.IsInternet())
                 {
-                    MizaMizaTopUp miz = new MizaMizaTopUp()
+                    MizaMizaTopUp topUp = new MizaMizaTopUp()
                     {
                         BranchID = Login.BranchID,
                         CustomerID = Login.CustomerID,
@@ -82,7 +82,7 @@ namespace BrabeTia.View.Miza
                     // push cannot open a second Agreement popup.
                     if (_istapped == true) { return; }
                     _istapped = true;
-                    await PopupNavigation.PushAsync(new Agreement(miz, Nammdah));
+                    await PopupNavigation.PushAsync(new Agreement(topUp, Nammdah));
                     _istapped = false;
                     return;
                 }

@@ -91,7 +91,7 @@ namespace BrabeTia.View.Tadawul
                     }
                     else
                     {
-                        var us = new Model.Tadawul_New() { BranchID = User.Login.BranchID, CustomerID = User.Login.CustomerID };
+                        var request = new Model.Tadawul_New() { BranchID = User.Login.BranchID, CustomerID = User.Login.CustomerID };
                         if (_istapped)
                         {
                             return;
@@ -101,7 +101,7 @@ namespace BrabeTia.View.Tadawul
                             _istapped = true;
                             // A single space, not an empty string, is what this page passes to
                             // Agreement as its second argument.
-                            await PopupNavigation.PushAsync(new User.Agreement(us, " "));
+                            await PopupNavigation.PushAsync(new User.Agreement(request, " "));
                             _istapped = false;
                             return;
                         }
