@@ -11,7 +11,7 @@ namespace BrabeTia.View.Tadawul
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Tadawul : ContentPage
     {
-        public static int TadawulIssuanceID = new int();
+        public static int TadawulIssuanceID;
         /// <summary>
         /// Set while an alert is being awaited. Any blocked tap that arrives meanwhile returns
         /// without showing a second alert.
