@@ -92,8 +92,7 @@ namespace BrabeTia.View.Miza
                 }
                 else
                 {
-                    bool IsConnected = Model.NetworkCheck.IsInternet();
-                    if (IsConnected)
+                    if (Model.NetworkCheck.IsInternet())
                     {
                         // CheckService reports through the shared User.Login.error field, so it is
                         // reset to "null" after each handled code to keep a stale value from
@@ -127,7 +126,7 @@ namespace BrabeTia.View.Miza
                         }
                         else
                         {
-                            BrabeTia.Model.MizaSubscribe so = new BrabeTia.Model.MizaSubscribe()
+                            BrabeTia.Model.MizaSubscribe subscription = new BrabeTia.Model.MizaSubscribe()
                             {
                                 BranchID = User.Login.BranchID,
                                 CustomerID = User.Login.CustomerID,
@@ -140,17 +139,15 @@ namespace BrabeTia.View.Miza
                                 PhoneNumber = PhoneNumber.Text,
                                 City = City.Text,
                                 Address = Address.Text,
-                                Amount = int.Parse((Amount.Text).ToString()),
+                                Amount = int.Parse(Amount.Text),
                             
                                 CreatedBy = 0
                             };
 
-                            string page = " ";
-
                             if (_istapped) return; _istapped = true;
 
                             // The agreement popup owns the actual submission of the built request.
-                            await PopupNavigation.PushAsync(new View.User.Agreement(so,page));
+                            await PopupNavigation.PushAsync(new View.User.Agreement(subscription, " "));
                             _istapped = false;
                         }
                     }

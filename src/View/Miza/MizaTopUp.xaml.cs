@@ -65,13 +65,13 @@ namespace BrabeTia.View.Miza
                 // amount errors first.
                 if (NetworkCheck.IsInternet())
                 {
-                    MizaMizaTopUp miz = new MizaMizaTopUp()
+                    MizaMizaTopUp topUp = new MizaMizaTopUp()
                     {
                         BranchID = Login.BranchID,
                         CustomerID = Login.CustomerID,
                         Name = Login.CustomerName,
                         PhoneNumber = PhoneNumber.Text,
-                        Amount = int.Parse(Amount.Text.ToString()),
+                        Amount = int.Parse(Amount.Text),
                         MizaSubscribeID = Miza.MizaSubscribeID
                     };
                     String Nammdah = "بناء على البيانات الواردة في هذا النموذج تم العمل على تكوين المحفظة الإلكترونية "+Environment.NewLine+
@@ -82,7 +82,7 @@ namespace BrabeTia.View.Miza
                     // push cannot open a second Agreement popup.
                     if (_istapped == true) { return; }
                     _istapped = true;
-                    await PopupNavigation.PushAsync(new Agreement(miz, Nammdah));
+                    await PopupNavigation.PushAsync(new Agreement(topUp, Nammdah));
                     _istapped = false;
                     return;
                 }
