@@ -48,7 +48,7 @@ namespace BrabeTia.View.CardFamily
                 Login.errCh = 0;
                 // The arguments are passed as they stand. Only the third differs between handlers
                 // here: 1 for a new card, 2 for recharge, 3 for a lost card.
-                await CradCheck.CheckServiceIFActive(3, 1, 2, Login.BranchID);
+                await CardCheck.CheckServiceIFActive(3, 1, 2, Login.BranchID);
                 if (Login.errCh == 0)
                 {
                     if (_istapped)
@@ -67,7 +67,7 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return; 
                 }
-                if (Login.CradIsActive == false)
+                if (Login.CardIsActive == false)
                 {
                     if (_istapped)
                     { return; }
@@ -78,7 +78,7 @@ namespace BrabeTia.View.CardFamily
                 }
                 // Login.error is not cleared before this call, so the "1MG" check below may also
                 // match a value left by an earlier call.
-                await CradCheck.CheckService(3);
+                await CardCheck.CheckService(3);
                 if (Login.error == "1MG")
                 {
                     if (_istapped)
@@ -93,7 +93,7 @@ namespace BrabeTia.View.CardFamily
                 }
                 // Reuses Login.errCh, so the two errCh checks below test this call's result, not
                 // the one from CheckServiceIFActive.
-                await CradCheck.CardIssuanceCheck("3");
+                await CardCheck.CardIssuanceCheck("3");
                 if (Login.errCh == 0)
                 {
                     if (_istapped)
@@ -116,7 +116,7 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return; 
                 }
-                if (Login.CradCheck == 0)
+                if (Login.CardCheck == 0)
                 {
                     if (_istapped)
                     { return; }
@@ -156,7 +156,7 @@ namespace BrabeTia.View.CardFamily
             if (NetworkCheck.IsInternet())
             {
                 Login.errCh = 0;
-                await CradCheck.CheckServiceIFActive(3, 2, 2, Login.BranchID);
+                await CardCheck.CheckServiceIFActive(3, 2, 2, Login.BranchID);
                 if (Login.errCh == 0)
                 {
                     if (_istapped)
@@ -175,7 +175,7 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return; 
                 }
-                if (Login.CradIsActive == false)
+                if (Login.CardIsActive == false)
                 {
                     if (_istapped)
                     { return; }
@@ -184,7 +184,7 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return; 
                 }
-                await CradCheck.CheckService(3);
+                await CardCheck.CheckService(3);
                 if (Login.error == "1MG")
                 {
                     if (_istapped)
@@ -195,7 +195,7 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return;
                 }
-                await CradCheck.RechargeCardCheck("3");
+                await CardCheck.RechargeCardCheck("3");
                 if (Login.errCh == 0)
                 {
                     if (_istapped)
@@ -216,7 +216,7 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return; 
                 }
-                if (Login.CradCheck == 0)
+                if (Login.CardCheck == 0)
                 {
                     if (_istapped)
                     { return; }
@@ -277,7 +277,7 @@ namespace BrabeTia.View.CardFamily
             {
                 
                 Login.errCh = 0;
-                await CradCheck.CheckServiceIFActive(3, 3, 2, Login.BranchID);
+                await CardCheck.CheckServiceIFActive(3, 3, 2, Login.BranchID);
                 if (Login.errCh == 0)
                 {
                     if (_istapped)
@@ -296,7 +296,7 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return; 
                 }
-                if (Login.CradIsActive == false)
+                if (Login.CardIsActive == false)
                 {
                     if (_istapped)
                     { return; }
@@ -305,7 +305,7 @@ namespace BrabeTia.View.CardFamily
                     _istapped = false;
                     return; 
                 }
-                await CradCheck.CheckService(3);
+                await CardCheck.CheckService(3);
                 if (Login.error == "1MG")
                 {
                     if (_istapped)

@@ -30,10 +30,10 @@ namespace BrabeTia.View.CardLocal
                 //تفقد الخدمات
                 View.User.Login.errCh = 0;
                 // errCh is reset to 0 just above, so a check that leaves it at 0 counts as a
-                // failure, as does 2. Only other values go on to the CradIsActive test. The second
+                // failure, as does 2. Only other values go on to the CardIsActive test. The second
                 // argument is 1 here, 2 for recharge and 3 for replacement; the other arguments
                 // are the same in each handler.
-                await Model.CradCheck.CheckServiceIFActive(2, 1,2,View.User.Login.BranchID);
+                await Model.CardCheck.CheckServiceIFActive(2, 1,2,View.User.Login.BranchID);
                 if (View.User.Login.errCh == 0)
                 {
                     if (_istapped) { return; }
@@ -52,7 +52,7 @@ namespace BrabeTia.View.CardLocal
                     _istapped = false;
                     return;
                 }
-                else if (View.User.Login.CradIsActive == false)
+                else if (View.User.Login.CardIsActive == false)
                 {
                     if (_istapped) { return; }
                     _istapped = true;
@@ -110,7 +110,7 @@ namespace BrabeTia.View.CardLocal
             {
                 //تفقد الخدمات
                 View.User.Login.errCh = 0;
-                await Model.CradCheck.CheckServiceIFActive(2, 2,2, View.User.Login.BranchID);
+                await Model.CardCheck.CheckServiceIFActive(2, 2,2, View.User.Login.BranchID);
                 if (View.User.Login.errCh == 0)
                 {
                     if (_istapped) { return; }
@@ -129,7 +129,7 @@ namespace BrabeTia.View.CardLocal
                     _istapped = false;
                     return;
                 }
-                else if (View.User.Login.CradIsActive == false)
+                else if (View.User.Login.CardIsActive == false)
                 {
                     if (_istapped) { return; }
                     _istapped = true;
@@ -216,7 +216,7 @@ namespace BrabeTia.View.CardLocal
                 View.User.Login.errCh = 0;
                 // Unlike the other handlers, errCh is not set to -1 after these alerts. It is
                 // reset to 0 before the check on every tap anyway.
-                await Model.CradCheck.CheckServiceIFActive(2, 3,2, View.User.Login.BranchID);
+                await Model.CardCheck.CheckServiceIFActive(2, 3,2, View.User.Login.BranchID);
                 if (View.User.Login.errCh == 0)
                 {
                     if (_istapped) { return; }
@@ -233,7 +233,7 @@ namespace BrabeTia.View.CardLocal
                     _istapped = false;
                     return;
                 }
-                else if (View.User.Login.CradIsActive == false)
+                else if (View.User.Login.CardIsActive == false)
                 {
                     if (_istapped) { return; }
                     _istapped = true;

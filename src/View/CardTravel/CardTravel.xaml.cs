@@ -50,9 +50,9 @@ namespace BrabeTia.View.CardTravel
                 }
 
                 // Only the second argument differs between the three checked forms here (1, 2 and
-                // 3). The result comes back through Login.errCh and Login.CradIsActive, not a
+                // 3). The result comes back through Login.errCh and Login.CardIsActive, not a
                 // return value.
-                await CradCheck.CheckServiceIFActive(1, 1, 2, View.User.Login.BranchID);
+                await CardCheck.CheckServiceIFActive(1, 1, 2, View.User.Login.BranchID);
 
                 // Both 0 and 2 mean the check failed and show the same message. Only other values
                 // go on to the active test.
@@ -74,7 +74,7 @@ namespace BrabeTia.View.CardTravel
                     _istapped = false;
                     return;
                 }
-                else if (View.User.Login.CradIsActive == false)
+                else if (View.User.Login.CardIsActive == false)
                 {
                     if (_istapped)
                         return;
@@ -143,7 +143,7 @@ namespace BrabeTia.View.CardTravel
                 }
 
 
-                await CradCheck.CheckServiceIFActive(1, 2, 2, View.User.Login.BranchID);
+                await CardCheck.CheckServiceIFActive(1, 2, 2, View.User.Login.BranchID);
                 if (View.User.Login.errCh == 0)
                 {
                     if (_istapped)
@@ -164,7 +164,7 @@ namespace BrabeTia.View.CardTravel
                     _istapped = false;
                     return;
                 }
-                else if (View.User.Login.CradIsActive == false)
+                else if (View.User.Login.CardIsActive == false)
                 {
                     if (_istapped)
                         return;
@@ -246,7 +246,7 @@ namespace BrabeTia.View.CardTravel
                 // Unlike the two handlers above, the nationality test runs only after the server
                 // checks and the request check. A customer without NIDc still waits for those
                 // calls.
-                await CradCheck.CheckServiceIFActive(1, 3, 2, View.User.Login.BranchID);
+                await CardCheck.CheckServiceIFActive(1, 3, 2, View.User.Login.BranchID);
                 if (View.User.Login.errCh == 0)
                 {
                     if (_istapped)
@@ -267,7 +267,7 @@ namespace BrabeTia.View.CardTravel
                     _istapped = false;
                     return;
                 }
-                else if (View.User.Login.CradIsActive == false)
+                else if (View.User.Login.CardIsActive == false)
                 {
                     if (_istapped)
                         return;

@@ -35,10 +35,10 @@ namespace BrabeTia.View.Miza
         {
             if (NetworkCheck.IsInternet())
             {
-                // The checks report through Login's static fields (error, errCh, CradIsActive),
+                // The checks report through Login's static fields (error, errCh, CardIsActive),
                 // not return values. Each field must be read right after its awaited call, before
                 // the next check overwrites it.
-                await CradCheck.CheckService(10);
+                await CardCheck.CheckService(10);
                 if (Login.error == "1MG")
                 {
                     if (_istappedMiza)
@@ -54,9 +54,9 @@ namespace BrabeTia.View.Miza
 
                 // The second argument is 1 here and 2 in the top-up handler. The other arguments
                 // are the same.
-                await CradCheck.CheckServiceIFActive(10, 1, 2, Login.BranchID);
+                await CardCheck.CheckServiceIFActive(10, 1, 2, Login.BranchID);
                 // errCh 0 and 2 show the same generic error. Any other value goes on to the
-                // CradIsActive test.
+                // CardIsActive test.
                 if (Login.errCh == 0)
                 {
                     if (_istappedMiza)
@@ -75,7 +75,7 @@ namespace BrabeTia.View.Miza
                     _istappedMiza = false;
                     return;
                 }
-                if (!Login.CradIsActive)
+                if (!Login.CardIsActive)
                 {
                     if (_istappedMiza)
                         return;
@@ -131,7 +131,7 @@ namespace BrabeTia.View.Miza
         {
             if (NetworkCheck.IsInternet())
             {
-                await CradCheck.CheckService(10);
+                await CardCheck.CheckService(10);
                 if (Login.error == "1MG")
                 {
                     if (_istappedMiza)
@@ -143,7 +143,7 @@ namespace BrabeTia.View.Miza
                     return;
                 }
 
-                await CradCheck.CheckServiceIFActive(10, 2, 2, Login.BranchID);
+                await CardCheck.CheckServiceIFActive(10, 2, 2, Login.BranchID);
                 if (Login.errCh == 0)
                 {
                     if (_istappedMiza)
@@ -162,7 +162,7 @@ namespace BrabeTia.View.Miza
                     _istappedMiza = false;
                     return;
                 }
-                if (!Login.CradIsActive)
+                if (!Login.CardIsActive)
                 {
                     if (_istappedMiza)
                         return;

@@ -97,7 +97,7 @@ namespace BrabeTia.View.Miza
                         // CheckService reports through the shared User.Login.error field, so it is
                         // reset to "null" after each handled code to keep a stale value from
                         // blocking the next attempt.
-                        await Model.CradCheck.CheckService(10);
+                        await Model.CardCheck.CheckService(10);
                         if (View.User.Login.error == "1MG")
                         { if (_istapped) return; _istapped = true;
 

@@ -36,7 +36,7 @@ namespace BrabeTia.View.MoneyGram
             // passed.
             if (NetworkCheck.IsInternet())
             {
-                await CradCheck.CheckService(8);
+                await CardCheck.CheckService(8);
                 if (Login.error == "1MG")
                 {
                     if (_istapped)
@@ -49,7 +49,7 @@ namespace BrabeTia.View.MoneyGram
                 }
                 else
                 {
-                    await CradCheck.CheckServiceIFActive(8, 1, 2, Login.BranchID);
+                    await CardCheck.CheckServiceIFActive(8, 1, 2, Login.BranchID);
                     // errCh values 0 and 2 get the same alert.
                     if (Login.errCh == 0)
                     {
@@ -69,7 +69,7 @@ namespace BrabeTia.View.MoneyGram
                         _istapped = false;
 
                     }
-                    else if (!Login.CradIsActive)
+                    else if (!Login.CardIsActive)
                     {
                         if (_istapped)
                             return;

@@ -414,7 +414,7 @@ namespace BrabeTia.View.MoneyGram
                     {
                         // CheckService reports through Login.error rather than a return value, so
                         // Login.error must be read right after the await.
-                        await CradCheck.CheckService(8);
+                        await CardCheck.CheckService(8);
 
                         // "1MG" means the service is stopped.
                         if (Login.error == "1MG")

@@ -32,7 +32,7 @@ namespace BrabeTia.View.SMSOrder
         {
                 if (NetworkCheck.IsInternet())
                 {
-                    await CradCheck.CheckService(11);
+                    await CardCheck.CheckService(11);
                     if (Login.error == "1MG")
                     {
                     if (_istapped)
@@ -45,7 +45,7 @@ namespace BrabeTia.View.SMSOrder
                     return;
                 }
 
-                    await CradCheck.CheckServiceIFActive(11, 1, 2, Login.BranchID);
+                    await CardCheck.CheckServiceIFActive(11, 1, 2, Login.BranchID);
                     if (Login.errCh == 0)
                     {
                     if (_istapped)
@@ -67,7 +67,7 @@ namespace BrabeTia.View.SMSOrder
                     return;
                     }
 
-                    if (Login.CradIsActive == false)
+                    if (Login.CardIsActive == false)
                     {
                     if (_istapped)
                         return;

@@ -41,7 +41,7 @@ namespace BrabeTia.View.Tadawul
             User.Login.OK = "0";
             if (NetworkCheck.IsInternet())
             {
-                await CradCheck.CheckService(9);
+                await CardCheck.CheckService(9);
                 if (User.Login.error == "1MG")
                 {
                     if (_istapped)
@@ -55,7 +55,7 @@ namespace BrabeTia.View.Tadawul
                     return;
                 }
 
-                await CradCheck.CheckServiceIFActive(9, 1, 2, User.Login.BranchID);
+                await CardCheck.CheckServiceIFActive(9, 1, 2, User.Login.BranchID);
                 // errCh values 0 and 2 both end with the same generic error alert.
                 if (User.Login.errCh == 0)
                 {
@@ -75,7 +75,7 @@ namespace BrabeTia.View.Tadawul
                     _istapped = false;
                     return;
                 }
-                if (!User.Login.CradIsActive)
+                if (!User.Login.CardIsActive)
                 {
                     if (_istapped)
                         return;
@@ -129,7 +129,7 @@ namespace BrabeTia.View.Tadawul
             User.Login.OK = "0";
             if (NetworkCheck.IsInternet())
             {
-               await CradCheck.CheckService(9);
+               await CardCheck.CheckService(9);
                 if (User.Login.error == "1MG")
                 {
                     if (_istapped)
@@ -142,7 +142,7 @@ namespace BrabeTia.View.Tadawul
                 }
 
 
-                await CradCheck.CheckServiceIFActive(9, 2, 2, User.Login.BranchID);
+                await CardCheck.CheckServiceIFActive(9, 2, 2, User.Login.BranchID);
                 if (User.Login.errCh == 0)
                 {
                     if (_istapped)
@@ -161,7 +161,7 @@ namespace BrabeTia.View.Tadawul
                     _istapped = false;
                     return;
                 }
-                if (!User.Login.CradIsActive)
+                if (!User.Login.CardIsActive)
                 {
                     if (_istapped)
                         return;
@@ -230,7 +230,7 @@ namespace BrabeTia.View.Tadawul
 
                 // This handler skips CheckService and goes straight to the active check with its
                 // own argument set.
-                await CradCheck.CheckServiceIFActive(9, 3, 2, User.Login.BranchID);
+                await CardCheck.CheckServiceIFActive(9, 3, 2, User.Login.BranchID);
                 if (User.Login.errCh == 0)
                 {
                     if (_istapped)
@@ -252,7 +252,7 @@ namespace BrabeTia.View.Tadawul
                     _istapped = false;
                     return;
                 }
-                if (!User.Login.CradIsActive)
+                if (!User.Login.CardIsActive)
                 {
                     if (_istapped)
                         return;

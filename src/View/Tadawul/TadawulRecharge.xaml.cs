@@ -93,7 +93,7 @@ namespace BrabeTia.View.Tadawul
                     // The outcome is signalled through Login.error and not through a return value.
                     // That is why the field is reset to "null" after each match, so a later check
                     // does not see a stale code.
-                    await CradCheck.CheckService(9);
+                    await CardCheck.CheckService(9);
                     if (Login.error == "1MG")
                     {
                         if (_istapped) return; _istapped = true;

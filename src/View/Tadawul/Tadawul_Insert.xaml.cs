@@ -50,7 +50,7 @@ namespace BrabeTia.View.Tadawul
                 }
                 if (NetworkCheck.IsInternet())
                 {
-                    await CradCheck.CheckService(9);
+                    await CardCheck.CheckService(9);
                     // CheckService reports through the shared User.Login.error rather than a
                     // return value, so this read must follow the await.
                     if (User.Login.error == "1MG")

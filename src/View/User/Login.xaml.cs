@@ -48,8 +48,8 @@ namespace BrabeTia.View.User
         public static string error;
 
         public static string OK;
-        public static int CradCheck;
-        public static bool CradIsActive;
+        public static int CardCheck;
+        public static bool CardIsActive;
 
 
 

@@ -40,7 +40,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
                 }
                 // Results come back through the static View.User.Login fields, so each check must
                 // be awaited before its field is read.
-                await Model.CradCheck.CheckService(7);
+                await Model.CardCheck.CheckService(7);
 
                 if (View.User.Login.error == "1MG")
                 {
@@ -56,8 +56,8 @@ namespace BrabeTia.View.ZenriliaMa3ak
                     this._istapped = false;
                     return;
                 }
-                await BrabeTia.Model.CradCheck.CheckServiceIFActive(7, 1, 2, View.User.Login.BranchID);
-                // errCh 0 and 2 show the same message; CradIsActive is read only for any other
+                await BrabeTia.Model.CardCheck.CheckServiceIFActive(7, 1, 2, View.User.Login.BranchID);
+                // errCh 0 and 2 show the same message; CardIsActive is read only for any other
                 // value.
                 if (View.User.Login.errCh == 0)
                 {
@@ -81,7 +81,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
                     this._istapped = false;
                     return;
                 }
-                else if (!View.User.Login.CradIsActive)
+                else if (!View.User.Login.CardIsActive)
                 {
                     if (this._istapped)
                     {

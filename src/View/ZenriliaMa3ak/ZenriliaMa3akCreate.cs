@@ -185,7 +185,7 @@ namespace BrabeTia.View.ZenriliaMa3ak
                         // CheckService and CkeckZenriliaMa3ak report back through the shared
                         // Login.error field, not a return value. Each handled code is reset to
                         // "null" so it cannot trigger again on the next tap.
-                        await CradCheck.CheckService(7);
+                        await CardCheck.CheckService(7);
                         if (Login.error == "1MG")
                         {
                             if (_istapped)

@@ -14,9 +14,9 @@ namespace BrabeTia.Model
     /// <summary>
     /// Static helpers that post a request to the backend and report the outcome through static
     /// fields on Login rather than return values, so callers must read Login.errCh, Login.error or
-    /// Login.CradCheck after awaiting.
+    /// Login.CardCheck after awaiting.
     /// </summary>
-    internal class CradCheck
+    internal class CardCheck
     {
         /// <summary>
         /// Holds the last non-empty list from CheckServiceIFActive; it keeps its previous value
@@ -30,7 +30,7 @@ namespace BrabeTia.Model
         public static List<Check_Service> Check_Services;
 
         /// <summary>
-        /// Sets Login.errCh to 100 with Login.CradIsActive from the first row, 2 on an empty list,
+        /// Sets Login.errCh to 100 with Login.CardIsActive from the first row, 2 on an empty list,
         /// or 0 on any exception; a non-success status or a body of "1" leaves errCh unchanged.
         /// </summary>
         public static async Task CheckServiceIFActive(int ServiceNO, int ServiceKind, int ServicePlatform, int BranchID)
@@ -69,9 +69,9 @@ namespace BrabeTia.Model
                         if (ReadCardCheckService.Count != 0)
                         {
                             CheckServices = ReadCardCheckService;
-                            // Only the first row decides CradIsActive, so the order of the
+                            // Only the first row decides CardIsActive, so the order of the
                             // returned list matters.
-                            Login.CradIsActive = ReadCardCheckService[0].IsActive;
+                            Login.CardIsActive = ReadCardCheckService[0].IsActive;
                             Login.errCh = 100;
                         }
                         else
@@ -135,7 +135,7 @@ namespace BrabeTia.Model
 
         /// <summary>
         /// Expects the body to be a bare integer; a non-numeric body makes int.Parse throw, and
-        /// like any other exception sets Login.errCh to 0, leaving Login.CradCheck unchanged.
+        /// like any other exception sets Login.errCh to 0, leaving Login.CardCheck unchanged.
         /// </summary>
         public static async Task CardIssuanceCheck(string cards)
         {
@@ -163,8 +163,8 @@ namespace BrabeTia.Model
                 {
                     var resul = await response.Content.ReadAsStringAsync();
                     // errCh becomes 100 only after the parse succeeds, so 100 always comes with a
-                    // fresh CradCheck.
-                    Login.CradCheck = int.Parse(resul);
+                    // fresh CardCheck.
+                    Login.CardCheck = int.Parse(resul);
                     Login.errCh = 100;
                 }
                 else
@@ -178,7 +178,7 @@ namespace BrabeTia.Model
             }
         }
         /// <summary>
-        /// Sets errCh to 100 with CradCheck from the first row, 1 when the body is "1", 2 on a
+        /// Sets errCh to 100 with CardCheck from the first row, 1 when the body is "1", 2 on a
         /// non-success status, or 0 on any exception; an empty list leaves errCh unchanged.
         /// </summary>
         public static async Task RechargeCardCheck(string cards)
@@ -212,7 +212,7 @@ namespace BrabeTia.Model
                         {
                             // CardTypeState is converted through ToString and int.Parse, so a null
                             // or non-integer value throws into the catch.
-                            Login.CradCheck = int.Parse(rechCheck[0].CardTypeState.ToString());
+                            Login.CardCheck = int.Parse(rechCheck[0].CardTypeState.ToString());
                             Login.errCh = 100;
 
                         }
